@@ -1,0 +1,14 @@
+using UnityEngine;
+
+namespace AnimationOrTween
+{
+	public enum Direction
+	{
+		/// <summary>
+		/// Reverse is -1, Toggle 0 and Forward 1.
+		/// </summary>
+		Reverse = -1,
+		Toggle,
+		Forward
+	}
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+namespace AnimationOrTween
+{
+	public enum EnableCondition
+	{
+		/// <summary>
+		/// What to do when the target is disabled.
+		/// </summary>
+		DoNothing,
+		EnableThenPlay,
+		IgnoreDisabledState
+	}
+}

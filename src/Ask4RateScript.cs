@@ -16,7 +16,7 @@ public class Ask4RateScript : MonoBehaviour {
 		// Fills in the app name again after half a second, so text set a little later still gets
 		// the name.
 		StartCoroutine(WaitForText());
-		if(SceneManager.GetActiveScene().name == "Home"){
+		if(SceneManager.GetActiveScene().name == "SceneMenu"){
 			CommonAnalytics.ShowAsk4RateHome();
 		}else{
 			CommonAnalytics.ShowAsk4RateIngame();

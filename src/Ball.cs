@@ -480,25 +480,24 @@ public class Ball : MonoBehaviour
         if (toKill || ManagerGame.Instance.isPaused)
             return;
 		
-        // This level-to-kind mapping differs from the one in OnFingerDown.
         switch (ManagerVars.Instance.currentLevel) {
 			case 1:
-				if (type != EnumBallType.TYPE_DISCO && ManagerGame.Instance.handTuto.activeSelf) {
+				if (type != EnumBallType.TYPE_CHEWINGGUM && ManagerGame.Instance.handTuto.activeSelf) {
                     return;
 				}				
 			break;
 			case 2:	
-				if (type != EnumBallType.TYPE_CHEWINGGUM && ManagerGame.Instance.handTuto.activeSelf) {
+				if (type != EnumBallType.TYPE_DISCO && ManagerGame.Instance.handTuto.activeSelf) {
 					return;
 				}				
 			break;
 			case 3:			
-				if (type != EnumBallType.TYPE_BOMB && ManagerGame.Instance.handTuto.activeSelf) {
+				if (type != EnumBallType.TYPE_CANDY && ManagerGame.Instance.handTuto.activeSelf) {
 					return;
 				}				
 			break;
 			case 4:				
-				if (type != EnumBallType.TYPE_CANDY && ManagerGame.Instance.handTuto.activeSelf) {
+				if (type != EnumBallType.TYPE_BOMB && ManagerGame.Instance.handTuto.activeSelf) {
                     return;
 				}				
 			break;

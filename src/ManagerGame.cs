@@ -1,4 +1,3 @@
-using Assets.Scripts.UI;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -512,7 +511,7 @@ public class ManagerGame : MonoBehaviour
 
         
         bool bypass = false;
-        // Only BASIC and PYRAMID codes are kept, so types can end up shorter than numCubes.
+        // Only SQUARE and TRIANGLE codes are kept, so types can end up shorter than numCubes.
         // Indexing types[i] below relies on every stored code being one of these two.
         if (reader.BaseStream.Position < reader.BaseStream.Length)
         {
@@ -520,7 +519,7 @@ public class ManagerGame : MonoBehaviour
             {
                 int ctype = reader.ReadInt32();
                
-                if (ctype == (int)EnumBoxType.BASIC || ctype == (int)EnumBoxType.PYRAMID)
+                if (ctype == (int)EnumBoxType.SQUARE || ctype == (int)EnumBoxType.TRIANGLE)
                 {
                     types.Add((EnumBoxType)ctype);
                 }
@@ -558,7 +557,7 @@ public class ManagerGame : MonoBehaviour
         currentEnviro.transform.localPosition = enviro_pos;
         currentEnviro.transform.localEulerAngles = enviro_rot;
 
-        // With no type data at all, every block falls back to BASIC decoration.
+        // With no type data at all, every block falls back to SQUARE decoration.
         if (types.Count == 0)
             bypass = true;
 
@@ -571,10 +570,10 @@ public class ManagerGame : MonoBehaviour
             newSqr.transform.localPosition = cubes[i];
             newSqr.transform.rotation = Quaternion.Euler(90, 90, 0);
 
-            newSqr.GetComponent<canScriptCS>().type = bypass ? EnumBoxType.BASIC : types[i];
-            // BASIC blocks get a random accessory under child 0 plus a body. A "hair" accessory
+            newSqr.GetComponent<canScriptCS>().type = bypass ? EnumBoxType.SQUARE : types[i];
+            // SQUARE blocks get a random accessory under child 0 plus a body. A "hair" accessory
             // forces body index 2, so the main array needs at least three entries.
-            if (bypass || types[i] == EnumBoxType.BASIC)
+            if (bypass || types[i] == EnumBoxType.SQUARE)
             {
                 GameObject misc = Instantiate(ManagerSquares.Instance.misc[UnityEngine.Random.Range(0, ManagerSquares.Instance.misc.Length)]) as GameObject;
                 misc.transform.parent = newSqr.transform.GetChild(0).transform;
@@ -600,7 +599,7 @@ public class ManagerGame : MonoBehaviour
             }
             else
             {
-                // PYRAMID blocks are decorated under child 1 instead, with a fixed offset that
+                // TRIANGLE blocks are decorated under child 1 instead, with a fixed offset that
                 // lines the triangle up with that child.
                 GameObject tri = Instantiate(ManagerSquares.Instance.triangle[UnityEngine.Random.Range(0, ManagerSquares.Instance.triangle.Length)]) as GameObject;
                 tri.transform.parent = newSqr.transform.GetChild(1).transform;

@@ -212,9 +212,8 @@ public class SoundManager : MonoBehaviour {
 	
 	public void stopMusic(float fade = 0) {
 		
-		// A fade stop keeps the old timeCur, which is not reset here, so an earlier fade's elapsed
-		// time counts against it.
 		if (fade > 0) {
+			timeCur = 0;
 			fadeStop =true;
 			timeFade = fade;
 		} else {

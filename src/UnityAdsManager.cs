@@ -76,8 +76,8 @@ public class UnityAdsManager : MonoBehaviour {
 	}
 
 	public static void AskVideo(askFor ask) {
-		_I.asked = ask;
-		_I.ShowAds();
+		I.asked = ask;
+		I.ShowAds();
 	}
 
 	public void continueAds(ShowResult result) {

@@ -129,8 +129,9 @@ namespace UnityEngine
         public static float Dot(Quaternion a, Quaternion b) { return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w; }
         public static float Angle(Quaternion a, Quaternion b)
         {
-            float d = Math.Min(Math.Abs(Dot(a, b)), 1f);
-            return (float)(Math.Acos(d) * 2.0 * Mathf.Rad2Deg);
+            Quaternion d = Inverse(a) * b;
+            double v = Math.Sqrt(d.x * d.x + d.y * d.y + d.z * d.z);
+            return (float)(2.0 * Math.Atan2(v, Math.Abs(d.w)) * Mathf.Rad2Deg);
         }
 
         public static Quaternion LookRotation(Vector3 forward) { return LookRotation(forward, Vector3.up); }

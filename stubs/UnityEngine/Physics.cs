@@ -120,7 +120,7 @@ namespace UnityEngine
             float damp = (float)Math.Pow(0.002, dt);
             foreach (Rigidbody rb in Object.FindObjectsOfType<Rigidbody>())
             {
-                if (rb.isKinematic)
+                if (rb.isKinematic || (rb.velocity == Vector3.zero && rb.angularVelocity == Vector3.zero))
                     continue;
                 rb.velocity = rb.Constrain(rb.velocity);
                 rb.transform.position += rb.velocity * dt;
@@ -267,8 +267,9 @@ namespace UnityEngine
     {
         public Collider collider { get; private set; }
         public Rigidbody rigidbody { get; private set; }
-        public GameObject gameObject { get { return collider.gameObject; } }
-        public Transform transform { get { return collider.transform; } }
+        // The body's object when the collider has one (as in Unity), else the collider's.
+        public GameObject gameObject { get { return rigidbody != null ? rigidbody.gameObject : collider.gameObject; } }
+        public Transform transform { get { return gameObject.transform; } }
         public ContactPoint[] contacts { get; private set; }
         public Vector3 relativeVelocity { get; private set; }
 

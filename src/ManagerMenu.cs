@@ -180,6 +180,14 @@ public class ManagerMenu : MonoBehaviour
         instance = this;
     }
 
+    // The sign-in events outlive the menu: a left menu must not be refreshed.
+    void OnDestroy()
+    {
+        CollectionEventManager.eventGameServices_onSignInSucceeded -= refreshDialogPlayGames;
+        CollectionEventManager.eventGameServices_onSignInCanceled -= refreshDialogPlayGames;
+        CollectionEventManager.eventGameServices_onSignInFailed -= refreshDialogPlayGames;
+    }
+
     void Start()
     {
         if (!Core.IsAmazon())

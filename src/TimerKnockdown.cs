@@ -33,6 +33,7 @@ public class TimerKnockdown : MonoBehaviour
 		fill = 0;
 		foreground.GetComponent<UISprite>().fillAmount = fill;
 		playedTicTac = false;
+		StopTicTac();
 	}
 
 	public void resetTimer() {
@@ -145,10 +146,6 @@ public class TimerKnockdown : MonoBehaviour
 
 			// Attente du reste du craquage
 			yield return new WaitForSeconds(0.2f);
-
-			// t is cleared before LostOrAds so a later resumeWrite does not end the level again at
-			// once.
-			t = 0;
 
 			if(tic_tac != null)
 				StopCoroutine(tic_tac);

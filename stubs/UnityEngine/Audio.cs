@@ -27,7 +27,8 @@ namespace UnityEngine
         float oneShotLeft;
         public AudioClip clip;
         public bool loop;
-        public float volume = 1f;
+        float vol = 1f;
+        public float volume { get { return vol; } set { vol = Mathf.Clamp01(value); } } // Unity keeps it in 0..1
         public float pitch = 1f;
         public bool mute;
         public bool playOnAwake = true; // kept, not acted on: nothing plays by itself here

@@ -133,23 +133,37 @@ public static class Host
             if (c.enabled && Shown(c.gameObject) && (c.GetComponent<UIButton>() != null || c.GetComponent<Click>() != null))
                 buttons.Add(c.name);
         if (buttons.Count > 0) sb.Append("buttons: " + string.Join(", ", buttons) + "\n");
+        List<string> sounds = new List<string>();
+        foreach (AudioSource a in UnityEngine.Object.FindObjectsOfType<AudioSource>())
+            if (a.isPlaying && a.clip != null) sounds.Add(a.name + " " + a.clip.name + " " + a.volume.ToString("0.##", CultureInfo.InvariantCulture));
+        if (sounds.Count > 0) sb.Append("sounds: " + string.Join(", ", sounds) + "\n");
         if (ManagerGame.Instance != null && Camera.main != null)
         {
             GameObject ball = ManagerGame.Instance.currentBall;
             if (ball != null)
                 sb.Append("ball " + ball.GetComponent<Ball>().type + " at screen " + Point(Camera.main.WorldToScreenPoint(ball.transform.position)) + "\n");
+            UISprite bar = ManagerGame.Instance.timerKnockdown.foreground;
+            sb.Append("timer bar " + Mathf.RoundToInt(bar.fillAmount * 100) + "% " + bar.color + ", time scale " + Time.timeScale.ToString("0.##", CultureInfo.InvariantCulture)
+                + ", field of view " + Camera.main.fieldOfView.ToString("0.#", CultureInfo.InvariantCulture) + "\n");
+            if (ManagerGame.Instance.bonus.gameObject.activeSelf) sb.Append("bonus " + ManagerGame.Instance.bonus.type + " (hit bonus BubbleBlast(Clone))\n");
+            if (ManagerGame.Instance.currentEnviro != null) sb.Append("room " + ManagerGame.Instance.currentEnviro.name.Replace("(Clone)", "") + (ManagerGame.Instance.handTuto.activeSelf ? ", tutorial hand shown" : "") + "\n");
             foreach (Transform sq in GameObject.Find("canettes").transform)
-                sb.Append("  " + sq.name + " at screen " + Point(Camera.main.WorldToScreenPoint(sq.position)) + "\n");
+                sb.Append("  " + sq.name + (sq.GetComponent<canScriptCS>().Triangle.activeSelf ? " (pyramid)" : "") + " at screen " + Point(Camera.main.WorldToScreenPoint(sq.position)) + "\n");
         }
         else if (ManagerMenu.Instance == null && Camera.main != null)
         {
-            foreach (Collider c in UnityEngine.Object.FindObjectsOfType<Collider>())
+            if (Time.timeScale != 1) sb.Append("time scale " + Time.timeScale.ToString(CultureInfo.InvariantCulture) + "\n");
+            foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>())
             {
-                Vector3 s = Camera.main.WorldToScreenPoint(c.transform.position);
-                Transform up = c.transform.parent;
+                Collider c = t.GetComponent<Collider>();
+                Renderer r = t.GetComponent<Renderer>();
+                if (r != null ? !r.enabled : c == null || !c.enabled) continue; // not seen
+                Transform up = t.parent;
                 if (up != null && up.GetComponentInParent<Collider>() != null) continue; // a part of a listed body
-                if (c.enabled && s.z > 0 && s.x >= 0 && s.x <= Screen.width && s.y >= 0 && s.y <= Screen.height)
-                    sb.Append("  " + c.name + " at screen " + Point(s) + "\n");
+                Vector3 s = Camera.main.WorldToScreenPoint(t.position);
+                bool on = s.z > 0 && s.x >= 0 && s.x <= Screen.width && s.y >= 0 && s.y <= Screen.height;
+                sb.Append("  " + t.name + (on ? " at screen " + Point(s) : " off screen")
+                    + (t.localScale.x != 1 ? " size " + t.localScale.x.ToString("0.##", CultureInfo.InvariantCulture) : "") + "\n");
             }
         }
         return sb.ToString();

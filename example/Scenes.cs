@@ -194,13 +194,17 @@ public static class Scenes
         GameObject play = Button("Play", m.panelHome, () => ManagerMenu.Instance.showMode(), 0, 50);
         GameObject shop = Button("Shop", m.panelHome, () => { ManagerMenu.Instance.fromMode = false; ManagerMenu.Instance.showShop(); }, -200, -100);
         GameObject settings = Button("Settings", m.panelHome, () => ManagerMenu.Instance.showSettings(), 200, -100);
-        Button("Quit", m.panelHome, () => ManagerMenu.Instance.showQuit(), 560, -300);
+        GameObject quit = Button("Quit", m.panelHome, () => ManagerMenu.Instance.showQuit(), 560, -300);
         m.AndroidLayout = Make("AndroidLayout", m.panelHome);
         m.AmazonLayout = Make("AmazonLayout", m.panelHome);
         GameObject games = Button("PlayGames", m.AndroidLayout, () => ManagerMenu.Instance.showDialogPlayGames(), 0, -250);
         Make("IconGameServices", games, typeof(UISprite));
         m.toDisable_Gameservices = new Collider[] { play.GetComponent<Collider>(), shop.GetComponent<Collider>(),
-            settings.GetComponent<Collider>(), games.GetComponent<Collider>() };
+            settings.GetComponent<Collider>(), quit.GetComponent<Collider>(), games.GetComponent<Collider>() };
+        foreach (GameObject b in new[] { play, shop, settings }) { Tween<TweenScale>(b); b.AddComponent<ButtonAnim>(); }
+        ButtonColor color = play.AddComponent<ButtonColor>();
+        color.background = play.GetComponent<UISprite>();
+        color.color = new Color(0.3f, 0.8f, 0.3f);
 
         m.dialogPlayGames = Hidden(Make("DialogPlayGames", ui, typeof(UIPanel)));
         m.btnAchievements = Button("Achievements", m.dialogPlayGames, () => Debug.Log("No achievements screen here"), 0, 0).GetComponent<UIButton>();
@@ -250,6 +254,7 @@ public static class Scenes
         // ManagerMenu.Start reads the label under btnConnect, which an inactive dialog would hide: it sits here.
         m.btnConnect = Button("Connect", m.panelSettings, () => GameServices.signIn(), 0, -250).GetComponent<UIButton>();
         Label("ConnectLabel", m.btnConnect.gameObject, "");
+        Label("Version", m.panelSettings, "", 0, -320).gameObject.AddComponent<VersionNumber>();
         m.dialogAbout = Hidden(Make("DialogAbout", m.panelSettings, typeof(UIPanel)));
         m.labelAbout = Label("AboutText", m.dialogAbout, "");
         Button("AboutClose", m.dialogAbout, () => NGUITools.SetActive(ManagerMenu.Instance.dialogAbout, false), 250, 150);
@@ -270,7 +275,8 @@ public static class Scenes
         b.coin = Make(item + "Coin", b.btnBuy, typeof(UISprite));
         price = Label("Shop" + item + "Price", b.btnBuy, "");
         b.labelPrice = price.gameObject;
-        b.btnInApp = Button("InApp" + item, b.gameObject, () => Debug.Log("No store here"), 0, -100);
+        // No store here: the purchase stays unpaid.
+        b.btnInApp = Button("InApp" + item, b.gameObject, () => Debug.Log("No store here: the " + item + " stays unpaid"), 0, -100);
         b.labelPriceInApp = Label("InApp" + item + "Price", b.btnInApp, "0.99").gameObject;
         b.sprInfiniteBuy = Hidden(Make(item + "Infinite", b.gameObject, typeof(UISprite)));
         Button("Video" + item, b.gameObject, () => UnityAdsManager.AskVideo(video), 0, -200);
@@ -412,7 +418,7 @@ public static class Scenes
         GameObject room = Make(name, null);
         Box("Sol", room, new Vector3(0, -0.1f, 8), new Vector3(60, 0.2f, 80));
         Box(furniture, room, new Vector3(0, 0.5f, 12), new Vector3(14, 1, 18), furnitureTag);
-        Box("Blackboard", room, new Vector3(0, 4, 26), new Vector3(12, 4, 0.5f), "blackboard");
+        Box("Blackboard", room, new Vector3(0, 4, 26), new Vector3(12, 4, 0.5f), "blackboard").AddComponent<MeshRenderer>().gameObject.AddComponent<BlackboardText>();
         Box("Books", room, new Vector3(-11, 1, 12), new Vector3(1, 2, 6), "book");
         Box("Bin", room, new Vector3(11, 0.5f, 2), new Vector3(1, 1, 1), "garbage");
         Box("Cupboard", room, new Vector3(11, 1.5f, 14), new Vector3(1, 3, 4), "bois");
@@ -523,10 +529,11 @@ public static class Scenes
         explosiveCanScriptCS ex = can.AddComponent<explosiveCanScriptCS>();
         can.AddComponent<MeshRenderer>();
         ex.explosionMaterial = new Material();
-        ex.forceObject = Prefab(Make("Force", null, typeof(translateYCS)));
-        ex.explosionEffect = Prefab(Make("Explosion", null, typeof(increaseSizeCS)));
+        ex.forceObject = Prefab(Make("Force", null, typeof(MeshRenderer), typeof(translateYCS)));
+        ex.explosionEffect = Prefab(Make("Explosion", null, typeof(MeshRenderer), typeof(increaseSizeCS)));
         ex.explosionEffect.GetComponent<increaseSizeCS>().size = 1;
-        GameObject ball = Make("Ball", null, new Vector3(-12, -1, 8), typeof(SphereCollider), typeof(Rigidbody), typeof(bullet), typeof(ballSizeDecreaseCS));
-        ball.GetComponent<Rigidbody>().isKinematic = true;
+        // the thrown ball (shrinks as it goes along x) and a bullet (one unit along x a frame)
+        Make("Ball", null, new Vector3(0, 0, 8), typeof(SphereCollider), typeof(Rigidbody), typeof(ballSizeDecreaseCS)).GetComponent<Rigidbody>().velocity = new Vector3(30, 0, 0);
+        Make("Bullet", null, new Vector3(-12, 3, 8), typeof(MeshRenderer), typeof(bullet));
     }
 }

@@ -300,12 +300,13 @@ public static class Scenes
     {
         Persistent();
         // The main camera first: Ball takes Camera.allCameras[1] as the UI camera.
-        GameObject cam = MainCamera(new Vector3(0, 6, -12), new Vector3(20, 0, 0), typeof(CameraEffect), typeof(ShootPreview));
+        GameObject cam = MainCamera(new Vector3(-12, 6, 0), new Vector3(20, 90, 0), typeof(CameraEffect), typeof(ShootPreview));
         cam.GetComponent<CameraEffect>().TimeScaleCurve = AnimationCurve.Linear(0, 0, 1, 1);
         cam.GetComponent<ShootPreview>().mat = new Material();
         GameObject ui = UIRoot();
         Make("LineRenderer", null, typeof(LineRenderer)).GetComponent<LineRenderer>().enabled = false;
-        Make("canettes", null);
+        // Ball.launchBall throws along +X: the level files' desks (along local +Z) are turned to face it.
+        Make("canettes", null).transform.rotation = Quaternion.Euler(0, 90, 0);
 
         ManagerGame g = Make("ManagerGame", null, typeof(ManagerGame)).GetComponent<ManagerGame>();
         g.achievement_clock = "achievement_clock";
@@ -321,7 +322,7 @@ public static class Scenes
         sq.triangle = new[] { Model("Tri0"), Model("Tri1") };
 
         touchControl tc = Make("touchControl", null, typeof(touchControl)).GetComponent<touchControl>();
-        GameObject stand = Make("ballStand", null, new Vector3(0, 1.5f, -8), typeof(Rigidbody), typeof(Animation));
+        GameObject stand = Make("ballStand", null, new Vector3(-8, 1.5f, 0), typeof(Rigidbody), typeof(Animation));
         stand.GetComponent<Rigidbody>().isKinematic = true;
         tc.ball = stand.GetComponent<Rigidbody>();
         tc.ballAnimation = stand.GetComponent<Animation>();
@@ -416,12 +417,12 @@ public static class Scenes
     static GameObject Room(string name, string furniture, string furnitureTag)
     {
         GameObject room = Make(name, null);
-        Box("Sol", room, new Vector3(0, -0.1f, 8), new Vector3(60, 0.2f, 80));
-        Box(furniture, room, new Vector3(0, 0.5f, 12), new Vector3(14, 1, 18), furnitureTag);
-        Box("Blackboard", room, new Vector3(0, 4, 26), new Vector3(12, 4, 0.5f), "blackboard").AddComponent<MeshRenderer>().gameObject.AddComponent<BlackboardText>();
-        Box("Books", room, new Vector3(-11, 1, 12), new Vector3(1, 2, 6), "book");
-        Box("Bin", room, new Vector3(11, 0.5f, 2), new Vector3(1, 1, 1), "garbage");
-        Box("Cupboard", room, new Vector3(11, 1.5f, 14), new Vector3(1, 3, 4), "bois");
+        Box("Sol", room, new Vector3(8, -0.1f, 0), new Vector3(80, 0.2f, 60));
+        Box(furniture, room, new Vector3(12, 0.5f, 0), new Vector3(18, 1, 14), furnitureTag);
+        Box("Blackboard", room, new Vector3(26, 4, 0), new Vector3(0.5f, 4, 12), "blackboard").AddComponent<MeshRenderer>().gameObject.AddComponent<BlackboardText>();
+        Box("Books", room, new Vector3(12, 1, 11), new Vector3(6, 2, 1), "book");
+        Box("Bin", room, new Vector3(2, 0.5f, -11), new Vector3(1, 1, 1), "garbage");
+        Box("Cupboard", room, new Vector3(14, 1.5f, -11), new Vector3(4, 3, 1), "bois");
         return Prefab(room);
     }
 

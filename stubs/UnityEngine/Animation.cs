@@ -7,20 +7,14 @@ namespace UnityEngine
     {
         float endTime = float.NegativeInfinity;
         public float length = 1f;   // seconds a Play lasts
-        public int playCount;       // how many times Play was called (for tests)
 
         public bool isPlaying { get { return Time.time < endTime; } }
 
         public bool Play()
         {
-            playCount++;
             endTime = Time.time + length;
             return true;
         }
-
-        public bool Play(string animation) { return Play(); }
-
-        public void Stop() { endTime = float.NegativeInfinity; }
     }
 
     public struct Keyframe
@@ -50,8 +44,6 @@ namespace UnityEngine
             }
         }
 
-        public int length { get { return _keys.Length; } }
-
         // Linear between keys, clamped to the first and last values outside them.
         public float Evaluate(float time)
         {
@@ -72,12 +64,6 @@ namespace UnityEngine
         public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
         {
             return new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
-        }
-
-        // Linear here too.
-        public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            return Linear(timeStart, valueStart, timeEnd, valueEnd);
         }
     }
 }

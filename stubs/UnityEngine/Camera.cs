@@ -7,8 +7,6 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float fieldOfView = 60f; // vertical, degrees
-        public float nearClipPlane = 0.3f;
-        public float farClipPlane = 1000f;
 
         // The first enabled camera on an active object tagged MainCamera.
         public static Camera main

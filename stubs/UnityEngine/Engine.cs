@@ -11,7 +11,7 @@ namespace UnityEngine
         internal static readonly List<GameObject> objects = new List<GameObject>();      // creation order
         internal static readonly List<Component> components = new List<Component>();    // creation order
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
-        internal static readonly List<InvokeEntry> invokes = new List<InvokeEntry>();
+        static readonly List<InvokeEntry> invokes = new List<InvokeEntry>();
         static readonly List<MonoBehaviour> pendingStart = new List<MonoBehaviour>();
         static readonly List<Object> endOfFrameDestroys = new List<Object>();
         static readonly List<KeyValuePair<Object, float>> delayedDestroys = new List<KeyValuePair<Object, float>>();
@@ -22,7 +22,6 @@ namespace UnityEngine
         static bool building, loading, inEndPhase;
         internal static bool inFrame;
         static string pendingLoad;
-        static AsyncOperation pendingOp;
         static float fixedAccumulator;
         internal static string activeScene = "";
 
@@ -39,20 +38,16 @@ namespace UnityEngine
         }
         public static void ClearScenes() { sceneNames.Clear(); builders.Clear(); }
         internal static string SceneName(int index) { return index >= 0 && index < sceneNames.Count ? sceneNames[index] : null; }
-        internal static int SceneIndex(string name) { return sceneNames.IndexOf(name); }
-
-        public static void LoadScene(string name) { LoadSceneNow(name); }
 
         // SceneManager.LoadScene: during a frame (or a load) it happens at the end of the frame
-        internal static AsyncOperation RequestLoad(string name, bool async)
+        internal static void RequestLoad(string name, bool async)
         {
-            AsyncOperation op = new AsyncOperation();
-            if (async || inFrame || loading) { pendingLoad = name; pendingOp = op; }
-            else { LoadSceneNow(name); op.isDone = true; }
-            return op;
+            if (async || inFrame || loading) pendingLoad = name;
+            else LoadScene(name);
         }
 
-        static void LoadSceneNow(string name)
+        // loads at once
+        public static void LoadScene(string name)
         {
             if (name == null || !builders.TryGetValue(name, out Action build))
             {
@@ -63,7 +58,7 @@ namespace UnityEngine
             try
             {
                 foreach (GameObject go in objects.ToArray())
-                    if (!go.destroyed && go.transform.parent == null && !go.keepOnLoad && !go.prefab) DestroyNow(go, true);
+                    if (!go.destroyed && go.transform.parent == null && !go.keepOnLoad && !go.prefab) DestroyNow(go);
                 activeScene = name;
                 Time.timeSinceLevelLoadD = 0;
                 building = true;
@@ -123,18 +118,16 @@ namespace UnityEngine
                 if (pendingLoad != null)
                 {
                     string n = pendingLoad;
-                    AsyncOperation op = pendingOp;
-                    pendingLoad = null; pendingOp = null;
-                    LoadSceneNow(n);
-                    op.isDone = true;
+                    pendingLoad = null;
+                    LoadScene(n);
                 }
                 foreach (KeyValuePair<Object, float> d in delayedDestroys.ToArray())
-                    if (Time.timeD >= d.Value - 1e-5f) { delayedDestroys.Remove(d); DestroyNow(d.Key, true); }
+                    if (Time.timeD >= d.Value - 1e-5f) { delayedDestroys.Remove(d); DestroyNow(d.Key); }
                 while (endOfFrameDestroys.Count > 0)
                 {
                     Object o = endOfFrameDestroys[0];
                     endOfFrameDestroys.RemoveAt(0);
-                    DestroyNow(o, true);
+                    DestroyNow(o);
                 }
                 AudioSource.Advance(seconds);
             }
@@ -208,16 +201,16 @@ namespace UnityEngine
 
         public static void Contact(GameObject a, GameObject b, Vector3 point)
         {
-            Collider ca = a.GetComponent<Collider>() ?? a.GetComponentInChildren<Collider>();
-            Collider cb = b.GetComponent<Collider>() ?? b.GetComponentInChildren<Collider>();
+            Collider ca = a.GetComponentInChildren<Collider>();
+            Collider cb = b.GetComponentInChildren<Collider>();
             if ((ca != null && ca.isTrigger) || (cb != null && cb.isTrigger))
             {
-                Send(a, "OnTriggerEnter", cb);
-                Send(b, "OnTriggerEnter", ca);
+                if (a.Live) Send(a, "OnTriggerEnter", cb);
+                if (b.Live) Send(b, "OnTriggerEnter", ca);
                 return;
             }
-            if (cb != null) Send(a, "OnCollisionEnter", new Collision(cb, point));
-            if (ca != null) Send(b, "OnCollisionEnter", new Collision(ca, point));
+            if (cb != null && a.Live) Send(a, "OnCollisionEnter", new Collision(cb, point));
+            if (ca != null && b.Live) Send(b, "OnCollisionEnter", new Collision(ca, point));
         }
 
         public static void ApplicationPause(bool paused)
@@ -227,13 +220,18 @@ namespace UnityEngine
                     CallMessage(mb, "OnApplicationPause", paused);
         }
 
-        // a message to every behaviour of a live object that has the method (disabled ones included, as Unity does)
-        static void Send(GameObject go, string message, object arg)
+        // a message to every behaviour of the object that has the method (disabled ones included, as Unity does);
+        // false when none has it
+        internal static bool Send(GameObject go, string message, object arg)
         {
-            if (go == null || !go.Live) return;
+            bool received = false;
             foreach (Component c in go.components.ToArray())
                 if (c is MonoBehaviour mb && !mb.destroyed && FindMethod(mb.GetType(), message) != null)
+                {
+                    received = true;
                     CallMessage(mb, message, arg);
+                }
+            return received;
         }
 
         public static void Reset()
@@ -244,7 +242,6 @@ namespace UnityEngine
             endOfFrameDestroys.Clear(); delayedDestroys.Clear(); dying.Clear(); wasVisible.Clear();
             building = loading = inFrame = inEndPhase = false;
             pendingLoad = null;
-            pendingOp = null;
             activeScene = "";
             fixedAccumulator = 0f;
             Time.Reset();
@@ -321,7 +318,7 @@ namespace UnityEngine
             else if (!endOfFrameDestroys.Contains(obj)) endOfFrameDestroys.Add(obj);
         }
 
-        internal static void DestroyNow(Object obj, bool messages)
+        internal static void DestroyNow(Object obj)
         {
             if (obj.destroyed || !dying.Add(obj)) return;
             try
@@ -330,10 +327,10 @@ namespace UnityEngine
                 {
                     bool live = go.Live, prefab = go.transform.root.gameObject.prefab;
                     List<MonoBehaviour> all = Behaviours(go, false);
-                    if (messages && live)
+                    if (live)
                         foreach (MonoBehaviour mb in Behaviours(go, true))
                             if (mb.awoken && mb.enabledFlag && !mb.destroyed) Call(mb, "OnDisable");
-                    if (messages && !prefab)
+                    if (!prefab)
                         foreach (MonoBehaviour mb in all) if (mb.awoken && !mb.destroyed) Call(mb, "OnDestroy");
                     go.transform.Detach();
                     MarkDestroyed(go);
@@ -343,7 +340,7 @@ namespace UnityEngine
                 else if (obj is Transform) Console.WriteLine("Error: Destroying the transform component is not permitted.");
                 else if (obj is Component c)
                 {
-                    if (c is MonoBehaviour mb && messages)
+                    if (c is MonoBehaviour mb)
                     {
                         if (mb.awoken && mb.enabledFlag && mb.gameObject.Live) Call(mb, "OnDisable");
                         if (mb.awoken) Call(mb, "OnDestroy");
@@ -409,21 +406,20 @@ namespace UnityEngine
         internal static void Error(Exception e) { Console.WriteLine("Error: " + e); }
 
         // ---- Invoke ----
-        internal sealed class InvokeEntry { public MonoBehaviour owner; public string method; public double due; public float repeat; }
+        sealed class InvokeEntry { public MonoBehaviour owner; public string method; public double due; }
 
-        internal static void AddInvoke(MonoBehaviour mb, string method, float time, float repeat)
+        internal static void AddInvoke(MonoBehaviour mb, string method, float time)
         {
             if (FindMethod(mb.GetType(), method) == null)
                 Console.WriteLine("Error: Trying to Invoke method: " + mb.GetType().Name + "." + method + " couldn't be called.");
-            else invokes.Add(new InvokeEntry { owner = mb, method = method, due = Time.timeD + time, repeat = repeat });
+            else invokes.Add(new InvokeEntry { owner = mb, method = method, due = Time.timeD + time });
         }
 
         static void RunInvokes()
         {
             foreach (InvokeEntry i in invokes.ToArray())
             {
-                if (Time.timeD < i.due - 1e-5 || !invokes.Contains(i)) continue;
-                if (i.repeat > 0f) i.due += i.repeat; else invokes.Remove(i);
+                if (Time.timeD < i.due - 1e-5 || !invokes.Remove(i)) continue;
                 if (!i.owner.destroyed) Call(i.owner, i.method);
             }
         }

@@ -22,8 +22,6 @@ namespace UnityEngine
         public Transform transform { get { return trans; } }
         public GameObject gameObject { get { return this; } }
         public string tag { get; set; } = "Untagged";
-        public int layer { get; set; }
-        public bool CompareTag(string t) { return tag == t; }
 
         public bool activeSelf { get { return activeSelfFlag; } }
         public bool activeInHierarchy
@@ -62,22 +60,6 @@ namespace UnityEngine
             foreach (Component c in components) if (c is T t && !c.destroyed) return t;
             return default(T);
         }
-        public Component GetComponent(Type type)
-        {
-            foreach (Component c in components) if (type.IsInstanceOfType(c) && !c.destroyed) return c;
-            return null;
-        }
-        public Component GetComponent(string typeName)
-        {
-            foreach (Component c in components) if (c.GetType().Name == typeName && !c.destroyed) return c;
-            return null;
-        }
-        public T[] GetComponents<T>()
-        {
-            List<T> list = new List<T>();
-            foreach (Component c in components) if (c is T t && !c.destroyed) list.Add(t);
-            return list.ToArray();
-        }
 
         // itself then descendants, depth first; inactive objects skipped unless includeInactive
         void Collect<T>(List<T> list, bool includeInactive, bool first)
@@ -91,11 +73,10 @@ namespace UnityEngine
                 trans.GetChild(i).gameObject.Collect(list, includeInactive, first);
             }
         }
-        public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
-        public T GetComponentInChildren<T>(bool includeInactive)
+        public T GetComponentInChildren<T>()
         {
             List<T> list = new List<T>();
-            Collect(list, includeInactive, true);
+            Collect(list, false, true);
             return list.Count > 0 ? list[0] : default(T);
         }
         public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
@@ -115,19 +96,11 @@ namespace UnityEngine
             return default(T);
         }
 
-        public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
         public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
         public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
-            bool received = false;
-            foreach (Component c in components.ToArray())
-                if (c is MonoBehaviour mb && !mb.destroyed && Engine.FindMethod(mb.GetType(), methodName) != null)
-                {
-                    received = true;
-                    Engine.CallMessage(mb, methodName, value);
-                }
-            if (!received && options == SendMessageOptions.RequireReceiver)
+            if (!Engine.Send(this, methodName, value) && options == SendMessageOptions.RequireReceiver)
                 Console.WriteLine("Error: SendMessage " + methodName + " has no receiver!");
         }
 
@@ -136,12 +109,6 @@ namespace UnityEngine
             foreach (GameObject go in Engine.objects) if (go.name == name && go.Live) return go;
             return null;
         }
-        public static GameObject FindWithTag(string tag)
-        {
-            GameObject[] all = FindGameObjectsWithTag(tag);
-            return all.Length > 0 ? all[0] : null;
-        }
-        public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
         public static GameObject[] FindGameObjectsWithTag(string tag)
         {
             return Engine.objects.FindAll(go => go.tag == tag && go.Live).ToArray();

@@ -9,7 +9,7 @@ namespace UnityEngine
 {
     public static class Time
     {
-        internal static double timeD, unscaledTimeD, timeSinceLevelLoadD;
+        internal static double timeD, timeSinceLevelLoadD;
         internal static bool inFixed;
         static float frameDelta, unscaledDelta;
 
@@ -18,10 +18,7 @@ namespace UnityEngine
         public static float deltaTime { get { return inFixed ? fixedDeltaTime : frameDelta; } }
         public static float unscaledDeltaTime { get { return unscaledDelta; } }
         public static float time { get { return (float)timeD; } }
-        public static float unscaledTime { get { return (float)unscaledTimeD; } }
-        public static float realtimeSinceStartup { get { return (float)unscaledTimeD; } }
         public static float timeSinceLevelLoad { get { return (float)timeSinceLevelLoadD; } }
-        public static float fixedTime { get { return (float)timeD; } }
         public static int frameCount { get; private set; }
 
         internal static void BeginFrame(float seconds)
@@ -31,12 +28,11 @@ namespace UnityEngine
             frameDelta = seconds * timeScale;
             timeD += frameDelta;
             timeSinceLevelLoadD += frameDelta;
-            unscaledTimeD += seconds;
         }
 
         internal static void Reset()
         {
-            timeD = unscaledTimeD = timeSinceLevelLoadD = 0;
+            timeD = timeSinceLevelLoadD = 0;
             frameDelta = unscaledDelta = 0f;
             frameCount = 0;
             timeScale = 1f;
@@ -45,7 +41,7 @@ namespace UnityEngine
         }
     }
 
-    public enum KeyCode { None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32, Menu = 319, Mouse0 = 323, Mouse1 = 324, Mouse2 = 325 }
+    public enum KeyCode { Escape = 27, Mouse0 = 323 }
 
     public static class Input
     {
@@ -56,10 +52,6 @@ namespace UnityEngine
         // a key pressed by the host is down (and held) for exactly one frame
         public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
         public static bool GetKey(KeyCode key) { return down.Contains(key); }
-        public static bool GetKeyUp(KeyCode key) { return false; }
-        public static bool GetMouseButtonDown(int button) { return down.Contains(KeyCode.Mouse0 + button); }
-        public static bool GetMouseButton(int button) { return down.Contains(KeyCode.Mouse0 + button); }
-        public static bool GetMouseButtonUp(int button) { return false; }
 
         internal static void BeginFrame() { down.Clear(); down.UnionWith(pending); pending.Clear(); }
         internal static void EndFrame() { down.Clear(); }
@@ -73,13 +65,11 @@ namespace UnityEngine
         public static int height = 720;
     }
 
-    public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer, LinuxEditor, WebGLPlayer }
+    public enum RuntimePlatform { Android = 11, LinuxPlayer = 13 }
 
     public static class Application
     {
         public static RuntimePlatform platform = RuntimePlatform.LinuxPlayer;
-        public static bool isEditor { get { return false; } }
-        public static bool isMobilePlatform { get { return platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer; } }
         public static string version { get { return "1.0"; } }
         public static void OpenURL(string url) { Console.WriteLine("OpenURL " + url); }
         public static void Quit() { Engine.QuitRequested = true; }
@@ -88,40 +78,23 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Console.WriteLine(message); }
-        public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
         public static void LogError(object message) { Console.WriteLine("Error: " + message); }
-        public static void LogException(Exception e) { Console.WriteLine("Error: " + e); }
     }
 
-    // In memory; with Engine.PrefsFile set, loaded from and written to that file (one "key<TAB>type<TAB>value" a line).
+    // In memory; with Engine.PrefsFile set, loaded from and written to that file (one "key<TAB>value" a line).
     public static class PlayerPrefs
     {
-        static readonly Dictionary<string, object> values = new Dictionary<string, object>();
+        static readonly Dictionary<string, int> values = new Dictionary<string, int>();
         internal static string file;
 
-        public static int GetInt(string key) { return GetInt(key, 0); }
-        public static int GetInt(string key, int defaultValue) { return values.TryGetValue(key, out object v) && v is int i ? i : defaultValue; }
-        public static float GetFloat(string key) { return GetFloat(key, 0f); }
-        public static float GetFloat(string key, float defaultValue) { return values.TryGetValue(key, out object v) && v is float f ? f : defaultValue; }
-        public static string GetString(string key) { return GetString(key, ""); }
-        public static string GetString(string key, string defaultValue) { return values.TryGetValue(key, out object v) && v is string s ? s : defaultValue; }
-        public static void SetInt(string key, int value) { values[key] = value; Save(); }
-        public static void SetFloat(string key, float value) { values[key] = value; Save(); }
-        public static void SetString(string key, string value) { values[key] = value ?? ""; Save(); }
-        public static bool HasKey(string key) { return values.ContainsKey(key); }
-        public static void DeleteKey(string key) { values.Remove(key); Save(); }
-        public static void DeleteAll() { values.Clear(); Save(); }
-
-        public static void Save()
+        public static int GetInt(string key, int defaultValue) { return values.TryGetValue(key, out int v) ? v : defaultValue; }
+        public static void SetInt(string key, int value)
         {
+            values[key] = value;
             if (string.IsNullOrEmpty(file)) return;
             StringBuilder sb = new StringBuilder();
-            foreach (KeyValuePair<string, object> kv in values)
-            {
-                string type = kv.Value is int ? "i" : kv.Value is float ? "f" : "s";
-                string text = kv.Value is float f ? f.ToString("R", CultureInfo.InvariantCulture) : Convert.ToString(kv.Value, CultureInfo.InvariantCulture);
-                sb.Append(Escape(kv.Key)).Append('\t').Append(type).Append('\t').Append(Escape(text)).Append('\n');
-            }
+            foreach (KeyValuePair<string, int> kv in values)
+                sb.Append(kv.Key).Append('\t').Append(kv.Value.ToString(CultureInfo.InvariantCulture)).Append('\n');
             File.WriteAllText(file, sb.ToString());
         }
 
@@ -132,34 +105,17 @@ namespace UnityEngine
             foreach (string line in File.ReadAllLines(file))
             {
                 string[] parts = line.Split('\t');
-                if (parts.Length != 3) continue;
-                string key = Unescape(parts[0]), text = Unescape(parts[2]);
-                if (parts[1] == "i" && int.TryParse(text, NumberStyles.Integer, CultureInfo.InvariantCulture, out int i)) values[key] = i;
-                else if (parts[1] == "f" && float.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out float f)) values[key] = f;
-                else if (parts[1] == "s") values[key] = text;
+                if (parts.Length == 2 && int.TryParse(parts[1], NumberStyles.Integer, CultureInfo.InvariantCulture, out int v)) values[parts[0]] = v;
             }
         }
 
         internal static void Reset() { values.Clear(); file = null; }
-        static string Escape(string s) { return s.Replace("\\", "\\\\").Replace("\t", "\\t").Replace("\n", "\\n").Replace("\r", "\\r"); }
-        static string Unescape(string s)
-        {
-            StringBuilder sb = new StringBuilder();
-            for (int i = 0; i < s.Length; i++)
-            {
-                if (s[i] != '\\' || i + 1 == s.Length) { sb.Append(s[i]); continue; }
-                char c = s[++i];
-                sb.Append(c == 't' ? '\t' : c == 'n' ? '\n' : c == 'r' ? '\r' : c);
-            }
-            return sb.ToString();
-        }
     }
 
     public class TextAsset : Object
     {
         readonly byte[] data;
-        public TextAsset(byte[] data) { this.data = data ?? new byte[0]; }
-        public TextAsset(string text) : this(Encoding.UTF8.GetBytes(text ?? "")) { }
+        public TextAsset(byte[] data) { this.data = data; }
         public byte[] bytes { get { return data; } }
         public string text
         {
@@ -169,7 +125,6 @@ namespace UnityEngine
                 return bom ? Encoding.UTF8.GetString(data, 3, data.Length - 3) : Encoding.UTF8.GetString(data);
             }
         }
-        public override string ToString() { return text; }
     }
 
     // Unity's Resources folder: files under <game dir>/Resources, found by path without extension
@@ -185,26 +140,16 @@ namespace UnityEngine
                     return new TextAsset(File.ReadAllBytes(f)) { name = stem };
             return null;
         }
-        public static T Load<T>(string path) where T : Object { return Load(path) as T; }
     }
 
-    // No network here: every request is done at once with an error.
-    public class WWW : IDisposable
+    // No network here: every request is done at once with an error (a coroutine waiting on it resumes the next frame).
+    public class WWW
     {
-        public WWW(string url) { this.url = url; }
-        public string url { get; private set; }
+        public WWW(string url) { }
         public bool isDone { get { return true; } }
-        public float progress { get { return 1f; } }
         public string error { get { return "no network"; } }
-        public string text { get { return ""; } }
-        public byte[] bytes { get { return new byte[0]; } }
-        public void Dispose() { }
     }
 
-    public class AsyncOperation : YieldInstruction
-    {
-        public bool isDone { get; internal set; }
-        public float progress { get { return isDone ? 1f : 0f; } }
-        public bool allowSceneActivation { get; set; } = true;
-    }
+    // SceneManager.LoadSceneAsync's handle: the load happens at the end of the frame.
+    public class AsyncOperation : YieldInstruction { }
 }

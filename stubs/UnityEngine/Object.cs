@@ -1,4 +1,4 @@
-// Stand-in for Unity's Object (UnityEngine): names, Unity's null, Instantiate, Destroy, DontDestroyOnLoad, FindObjectsOfType.
+// Stand-in for Unity's Object (UnityEngine): names, Unity's null, Instantiate, Destroy, DontDestroyOnLoad, FindObjectsOfType; also ExecuteInEditMode and SendMessageOptions.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -14,8 +14,6 @@ namespace UnityEngine
         string objectName = "";
 
         public virtual string name { get { return objectName; } set { objectName = value; } }
-        public int GetInstanceID() { return instanceId; }
-        public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
         // Unity's null: a destroyed object compares equal to null and is false as a bool
         static bool IsNull(Object o) { return o is null || o.destroyed; }
@@ -31,31 +29,29 @@ namespace UnityEngine
 
         public static void Destroy(Object obj) { Destroy(obj, 0f); }
         public static void Destroy(Object obj, float t) { if (!IsNull(obj)) Engine.QueueDestroy(obj, t); }
-        public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) Engine.DestroyNow(obj, true); }
+        public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) Engine.DestroyNow(obj); }
+        // as in Unity, only a root object (or a component on one) is kept
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject ?? (target as Component)?.gameObject;
-            if (go != null) go.transform.root.gameObject.keepOnLoad = true;
+            if (go == null) return;
+            if (go.transform.parent == null) go.keepOnLoad = true;
+            else Console.WriteLine("Warning: DontDestroyOnLoad only works for root GameObjects or components on root GameObjects.");
         }
 
-        public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
-        public static Object FindObjectOfType(Type type)
+        public static T FindObjectOfType<T>() where T : Object
         {
-            foreach (Component c in Engine.components)
-                if (type.IsInstanceOfType(c) && c.gameObject.Live) return c;
-            return null;
+            T[] all = FindObjectsOfType<T>();
+            return all.Length > 0 ? all[0] : null;
         }
-        public static T[] FindObjectsOfType<T>() where T : Object { return Array.ConvertAll(FindObjectsOfType(typeof(T)), o => (T)o); }
-        public static Object[] FindObjectsOfType(Type type)
+        public static T[] FindObjectsOfType<T>() where T : Object
         {
-            List<Object> found = new List<Object>();
+            List<T> found = new List<T>();
             foreach (Component c in Engine.components)
-                if (type.IsInstanceOfType(c) && c.gameObject.Live) found.Add(c);
+                if (c is T t && c.gameObject.Live) found.Add(t);
             return found.ToArray();
         }
 
-        public static Object Instantiate(Object original) { return Clone(original, null, Quaternion.identity); }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Clone(original, position, rotation); }
         public static T Instantiate<T>(T original) where T : Object { return (T)Clone(original, null, Quaternion.identity); }
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Clone(original, position, rotation); }
 
@@ -79,7 +75,6 @@ namespace UnityEngine
         {
             GameObject go = new GameObject(src.name);
             go.tag = src.tag;
-            go.layer = src.layer;
             go.activeSelfFlag = src.activeSelf;
             Transform t = go.transform, st = src.transform;
             map[src] = go;
@@ -108,9 +103,9 @@ namespace UnityEngine
             for (Type t = type; t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != null; t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
-                    // stand-ins keep their settings in private fields; scripts' serialized fields are public or [SerializeField]
-                    if (t.Assembly == stubs || f.IsPublic || f.IsDefined(typeof(SerializeField), false)) list.Add(f);
+                    if (typeof(Delegate).IsAssignableFrom(f.FieldType) || f.IsDefined(typeof(NonSerializedAttribute), false)) continue;
+                    // stand-ins keep their settings in private fields; scripts' serialized fields are public
+                    if (t.Assembly == stubs || f.IsPublic) list.Add(f);
                 }
             fields = list.ToArray();
             cloneFields[type] = fields;
@@ -142,10 +137,6 @@ namespace UnityEngine
             return v;
         }
     }
-
-    // Marks a private field as serialized (copied by Instantiate).
-    [AttributeUsage(AttributeTargets.Field)]
-    public class SerializeField : Attribute { }
 
     [AttributeUsage(AttributeTargets.All)]
     public class ExecuteInEditMode : Attribute { }

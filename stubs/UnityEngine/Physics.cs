@@ -4,28 +4,25 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
+    public enum ForceMode { Force = 0, Impulse = 1 }
 
     [Flags]
     public enum RigidbodyConstraints
     {
-        None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezePosition = 14,
-        FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64, FreezeRotation = 112, FreezeAll = 126
+        None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezePosition = 14, FreezeAll = 126
     }
 
     public struct Ray
     {
-        Vector3 _direction;
-        public Vector3 origin;
-        public Vector3 direction { get { return _direction; } set { _direction = value.normalized; } }
+        public Vector3 origin, direction;
 
         public Ray(Vector3 origin, Vector3 direction)
         {
             this.origin = origin;
-            _direction = direction.normalized;
+            this.direction = direction.normalized;
         }
 
-        public Vector3 GetPoint(float distance) { return origin + _direction * distance; }
+        public Vector3 GetPoint(float distance) { return origin + direction * distance; }
     }
 
     public struct RaycastHit
@@ -33,8 +30,6 @@ namespace UnityEngine
         public Collider collider;
         public Vector3 point;
         public float distance;
-        public Transform transform { get { return collider != null ? collider.transform : null; } }
-        public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
     }
 
     public static class Physics
@@ -46,16 +41,6 @@ namespace UnityEngine
             RaycastHit[] hits = RaycastAll(ray, maxDistance);
             hit = hits.Length > 0 ? hits[0] : default(RaycastHit);
             return hits.Length > 0;
-        }
-
-        public static bool Raycast(Ray ray, float maxDistance = float.PositiveInfinity)
-        {
-            return RaycastAll(ray, maxDistance).Length > 0;
-        }
-
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance = float.PositiveInfinity)
-        {
-            return Raycast(new Ray(origin, direction), out hit, maxDistance);
         }
 
         public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity)
@@ -72,7 +57,7 @@ namespace UnityEngine
                 return hits.ToArray();
             foreach (Collider c in Object.FindObjectsOfType<Collider>())
             {
-                if (!c.enabled || !c.gameObject.activeInHierarchy)
+                if (!c.enabled)
                     continue;
                 Vector3 center, half;
                 c.GetBox(out center, out half);
@@ -108,9 +93,7 @@ namespace UnityEngine
 
         internal static Vector3 WorldScale(Transform t)
         {
-            Vector3 s = Vector3.one;
-            for (; t != null; t = t.parent)
-                s = Vector3.Scale(s, t.localScale);
+            Vector3 s = t.lossyScale;
             return new Vector3(Math.Abs(s.x), Math.Abs(s.y), Math.Abs(s.z));
         }
 
@@ -120,23 +103,19 @@ namespace UnityEngine
             float damp = (float)Math.Pow(0.002, dt);
             foreach (Rigidbody rb in Object.FindObjectsOfType<Rigidbody>())
             {
-                if (rb.isKinematic || (rb.velocity == Vector3.zero && rb.angularVelocity == Vector3.zero))
+                if (rb.isKinematic || rb.velocity == Vector3.zero)
                     continue;
                 rb.velocity = rb.Constrain(rb.velocity);
                 rb.transform.position += rb.velocity * dt;
                 rb.velocity *= damp;
-                rb.angularVelocity *= damp;
                 if (rb.velocity.magnitude < 0.05f)
                     rb.velocity = Vector3.zero;
-                if (rb.angularVelocity.magnitude < 0.05f)
-                    rb.angularVelocity = Vector3.zero;
             }
         }
     }
 
     public class PhysicMaterial : Object
     {
-        public PhysicMaterial() { }
         public PhysicMaterial(string name) { this.name = name; }
     }
 
@@ -193,7 +172,6 @@ namespace UnityEngine
     {
         public float mass = 1f;
         public Vector3 velocity;
-        public Vector3 angularVelocity;
         public bool useGravity = true;
         public bool isKinematic;
         public RigidbodyConstraints constraints;
@@ -207,21 +185,10 @@ namespace UnityEngine
             return v;
         }
 
-        Vector3 Change(Vector3 f, ForceMode mode)
-        {
-            float m = mass > 0f ? mass : 1f;
-            switch (mode)
-            {
-                case ForceMode.Force: return f * (Time.fixedDeltaTime / m);
-                case ForceMode.Acceleration: return f * Time.fixedDeltaTime;
-                case ForceMode.Impulse: return f / m;
-                default: return f;
-            }
-        }
-
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
         {
-            velocity = Constrain(velocity + Change(force, mode));
+            float m = mass > 0f ? mass : 1f;
+            velocity = Constrain(velocity + (mode == ForceMode.Impulse ? force / m : force * (Time.fixedDeltaTime / m)));
         }
 
         public void AddForce(float x, float y, float z, ForceMode mode = ForceMode.Force)
@@ -239,28 +206,17 @@ namespace UnityEngine
             AddForce(dir * explosionForce, ForceMode.Impulse);
         }
 
-        public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force)
-        {
-            if ((constraints & RigidbodyConstraints.FreezeRotation) != RigidbodyConstraints.FreezeRotation)
-                angularVelocity += Change(torque, mode);
-        }
-
         public void WakeUp() { }
-        public void Sleep() { velocity = Vector3.zero; angularVelocity = Vector3.zero; }
-        public bool IsSleeping() { return velocity == Vector3.zero; }
     }
 
     public class FixedJoint : Component
     {
         public Rigidbody connectedBody;
-        public float breakForce = float.PositiveInfinity;
     }
 
     public struct ContactPoint
     {
         public Vector3 point;
-        public Vector3 normal;
-        public Collider otherCollider;
     }
 
     public class Collision
@@ -271,15 +227,12 @@ namespace UnityEngine
         public GameObject gameObject { get { return rigidbody != null ? rigidbody.gameObject : collider.gameObject; } }
         public Transform transform { get { return gameObject.transform; } }
         public ContactPoint[] contacts { get; private set; }
-        public Vector3 relativeVelocity { get; private set; }
 
         internal Collision(Collider other, Vector3 point)
         {
             collider = other;
             rigidbody = other.attachedRigidbody;
-            relativeVelocity = rigidbody != null ? rigidbody.velocity : Vector3.zero;
-            Vector3 n = other.transform.position - point;
-            contacts = new[] { new ContactPoint { point = point, normal = n == Vector3.zero ? Vector3.up : -n.normalized, otherCollider = other } };
+            contacts = new[] { new ContactPoint { point = point } };
         }
     }
 }

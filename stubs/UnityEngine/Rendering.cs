@@ -1,28 +1,26 @@
 // Stand-in for Unity's rendering types (UnityEngine): Renderer, MeshRenderer, LineRenderer, Material, Texture, Texture2D, and UnityEngine.Rendering.ShadowCastingMode. Nothing is drawn: they keep their values.
+using System;
 using System.Collections.Generic;
 
 namespace UnityEngine.Rendering
 {
-    public enum ShadowCastingMode { Off, On, TwoSided, ShadowsOnly }
+    public enum ShadowCastingMode { Off, On }
 }
 
 namespace UnityEngine
 {
-    public class Texture : Object
-    {
-        public int width, height;
-    }
+    public class Texture : Object { }
 
+    // A blank placeholder texture (there are no image files).
     public class Texture2D : Texture
     {
-        public Texture2D(int width, int height) { this.width = width; this.height = height; }
+        public Texture2D(int width, int height) { }
     }
 
     public class Material : Object
     {
         readonly Dictionary<string, float> floats = new Dictionary<string, float>();
         readonly Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
-        readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
 
         public Material() { }
 
@@ -31,24 +29,17 @@ namespace UnityEngine
             name = source.name;
             floats = new Dictionary<string, float>(source.floats);
             textures = new Dictionary<string, Texture>(source.textures);
-            colors = new Dictionary<string, Color>(source.colors);
         }
-
-        public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
-        public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
 
         public void SetFloat(string property, float value) { floats[property] = value; }
         public float GetFloat(string property) { float v; return floats.TryGetValue(property, out v) ? v : 0f; }
         public void SetTexture(string property, Texture value) { textures[property] = value; }
         public Texture GetTexture(string property) { Texture v; return textures.TryGetValue(property, out v) ? v : null; }
-        public void SetColor(string property, Color value) { colors[property] = value; }
-        public Color GetColor(string property) { Color v; return colors.TryGetValue(property, out v) ? v : Color.white; }
     }
 
     public class Renderer : Component
     {
-        Material instance;
-        int instanceOf; // id of the renderer that owns `instance` (a clone made by Instantiate gets its own)
+        [NonSerialized] Material instance; // not copied by Instantiate: a clone makes its own
         public bool enabled = true;
         public Material sharedMaterial;
         public Rendering.ShadowCastingMode shadowCastingMode = Rendering.ShadowCastingMode.On;
@@ -58,19 +49,16 @@ namespace UnityEngine
         {
             get
             {
-                if (instance == null || instanceOf != GetInstanceID())
+                if (instance == null)
                 {
-                    instanceOf = GetInstanceID();
                     instance = sharedMaterial != null ? new Material(sharedMaterial) : new Material();
                     instance.name = (sharedMaterial != null ? sharedMaterial.name : "Default-Material") + " (Instance)";
                     sharedMaterial = instance;
                 }
                 return instance;
             }
-            set { instance = value; instanceOf = GetInstanceID(); sharedMaterial = value; }
+            set { instance = value; sharedMaterial = value; }
         }
-
-        public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
     }
 
     public class MeshRenderer : Renderer { }
@@ -78,7 +66,6 @@ namespace UnityEngine
     public class LineRenderer : Renderer
     {
         readonly List<Vector3> positions = new List<Vector3>();
-        public bool useWorldSpace = true;
         public float startWidth = 1f, endWidth = 1f;
 
         public int positionCount

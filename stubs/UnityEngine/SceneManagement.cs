@@ -4,8 +4,6 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public string name { get; internal set; }
-        public int buildIndex { get; internal set; }
-        public bool IsValid() { return !string.IsNullOrEmpty(name); }
     }
 
     public static class SceneManager
@@ -13,8 +11,7 @@ namespace UnityEngine.SceneManagement
         // during a frame the load happens at the frame's end (Unity's "next frame"); from the host, at once
         public static void LoadScene(string sceneName) { Engine.RequestLoad(sceneName, false); }
         public static void LoadScene(int sceneBuildIndex) { Engine.RequestLoad(Engine.SceneName(sceneBuildIndex), false); }
-        public static AsyncOperation LoadSceneAsync(string sceneName) { return Engine.RequestLoad(sceneName, true); }
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) { return Engine.RequestLoad(Engine.SceneName(sceneBuildIndex), true); }
-        public static Scene GetActiveScene() { return new Scene { name = Engine.activeScene, buildIndex = Engine.SceneIndex(Engine.activeScene) }; }
+        public static AsyncOperation LoadSceneAsync(string sceneName) { Engine.RequestLoad(sceneName, true); return new AsyncOperation(); }
+        public static Scene GetActiveScene() { return new Scene { name = Engine.activeScene }; }
     }
 }

@@ -14,7 +14,7 @@ namespace UnityEngine.Advertisements
     public static class Advertisement
     {
         static bool initialized;
-        // What the next Show answers (tests may set Skipped or Failed); back to Finished on reset.
+        // What Show answers (tests may set Skipped or Failed); back to Finished on reset.
         public static ShowResult NextResult = ShowResult.Finished;
 
         static Advertisement()
@@ -23,7 +23,6 @@ namespace UnityEngine.Advertisements
         }
 
         public static bool isSupported { get { return true; } }
-        public static bool isInitialized { get { return initialized; } }
 
         public static void Initialize(string gameId, bool testMode)
         {
@@ -32,13 +31,11 @@ namespace UnityEngine.Advertisements
         }
 
         public static bool IsReady() { return initialized; }
-        public static bool IsReady(string zoneId) { return initialized; }
 
         public static void Show(string zoneId, ShowOptions options)
         {
-            ShowResult result = initialized ? NextResult : ShowResult.Failed;
-            Console.WriteLine(initialized ? "[ads] video shown (no video here): " + result : "[ads] not initialized: Failed");
-            if (options != null && options.resultCallback != null) options.resultCallback(result);
+            Console.WriteLine("[ads] video shown (no video here): " + NextResult);
+            if (options != null && options.resultCallback != null) options.resultCallback(NextResult);
         }
     }
 }

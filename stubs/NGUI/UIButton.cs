@@ -22,13 +22,6 @@ public class EventDelegate
         foreach (EventDelegate d in list.ToArray())
             if (d != null) d.Execute();
     }
-
-    public static EventDelegate Add(List<EventDelegate> list, Callback call)
-    {
-        EventDelegate d = new EventDelegate(call);
-        list.Add(d);
-        return d;
-    }
 }
 
 public class UIButton : MonoBehaviour

@@ -18,14 +18,7 @@ public abstract class UITweener : MonoBehaviour
     bool mForward = true;
     float mWaited; // time spent waiting for `delay` since enabled or reset
 
-    public float tweenFactor
-    {
-        get { return mFactor; }
-        set { mFactor = Math.Clamp(value, 0f, 1f); OnUpdate(mFactor); }
-    }
-
-    public void AddOnFinished(EventDelegate.Callback call) { EventDelegate.Add(onFinished, call); }
-    public void AddOnFinished(EventDelegate del) { onFinished.Add(del); }
+    public void AddOnFinished(EventDelegate.Callback call) { onFinished.Add(new EventDelegate(call)); }
 
     public void PlayForward() { Play(true); }
     public void PlayReverse() { Play(false); }

@@ -4,8 +4,6 @@ using UnityEngine;
 public class UIWidget : MonoBehaviour
 {
     public Color color = Color.white;
-    public int width = 100;
-    public int height = 100;
 
     public float alpha
     {
@@ -25,10 +23,7 @@ public class UISprite : UIWidget
     public float fillAmount = 1f;
 }
 
-public class UITexture : UIWidget
-{
-    public Texture mainTexture;
-}
+public class UITexture : UIWidget { }
 
 public class UIPanel : MonoBehaviour
 {

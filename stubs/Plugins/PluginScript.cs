@@ -14,8 +14,8 @@ public class PluginScript : MonoBehaviour
         Engine.Resetting += () => { Calls.Clear(); Instance = null; };
     }
 
-    // Prints "[plugin] call (note)" and lists the call.
-    public static void Note(string call, string note = null)
+    // Prints "[plugin] call: note" (or just the call) and lists the call.
+    internal static void Note(string call, string note = null)
     {
         Console.WriteLine("[plugin] " + call + (note != null ? ": " + note : ""));
         Calls.Add(call);

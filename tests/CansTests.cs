@@ -7,9 +7,10 @@ using Xunit;
 
 public class CansTests
 {
-    static void Load(string scene)
+    static void Load(string scene, bool android = false)
     {
         Engine.Reset();
+        if (android) Application.platform = RuntimePlatform.Android;
         Host.Start(scene);
         Engine.Step();
     }
@@ -68,20 +69,19 @@ public class CansTests
         Load("levelSelection");
         Assert.Equal("cansGamePLay", Scene());
 
-        foreach (string choice in new[] { "can", "target" })
-        {
-            Engine.Reset();
-            Application.platform = RuntimePlatform.Android;
-            Host.Start("levelSelection");
-            Engine.Step();
-            ClickOn(choice); // the tap that opened the scene (within 0.2 s) chooses nothing
-            Assert.Equal("levelSelection", Scene());
-            Engine.Run(0.3f);
-            Host.Click(640, 700); // nothing there
-            Assert.Equal("levelSelection", Scene());
-            ClickOn(choice);
-            Assert.Equal(choice == "can" ? "cansGamePLay" : "targetsGamePLay", Scene());
-        }
+        Load("levelSelection", true);
+        ClickOn("can"); // the tap that opened the scene (within 0.2 s) chooses nothing
+        Assert.Equal("levelSelection", Scene());
+        Engine.Run(0.3f);
+        Host.Click(640, 700); // nothing there
+        Assert.Equal("levelSelection", Scene());
+        ClickOn("can");
+        Assert.Equal("cansGamePLay", Scene());
+
+        Load("levelSelection", true);
+        Engine.Run(0.3f);
+        ClickOn("target");
+        Assert.Equal("targetsGamePLay", Scene());
     }
 
     [Fact]

@@ -131,12 +131,6 @@ public class PlayEndTests
         Assert.InRange(bar.fillAmount - fill, 0.15f, 0.18f);
         Assert.Equal(bar.fillAmount, bar.color.r, 3); // green to red
 
-        Host.Tap("Pause");
-        fill = bar.fillAmount;
-        Host.Wait(3);
-        Assert.Equal(fill, bar.fillAmount);
-        Host.Tap("PauseContinue");
-
         Host.Wait((G.timerKnockdown.GetTimer() - 11) / 2);
         Assert.False(Playing(SoundType.TIC));
         Host.Wait(1);

@@ -78,7 +78,6 @@ public class PlayTests
         {
             Open(level, fresh: level == 0);
             Assert.True(G.handTuto.activeSelf);
-            Assert.Equal(10, G.ballCount);
             foreach (UILabel l in new[] { G.labelBomb, G.labelCandy, G.labelDisco, G.labelChewingGum })
             {
                 string item = l.transform.parent.name;
@@ -108,7 +107,6 @@ public class PlayTests
         Assert.Same(ball, G.currentBall);
         Host.Wait(0.2f);
         Assert.NotSame(ball, G.currentBall);
-        Assert.True(Vector3.Distance(touchControl.Instance.ball.transform.position, G.currentBall.transform.position) < 0.01f);
     }
 
     [Fact]

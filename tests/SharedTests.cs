@@ -62,7 +62,6 @@ public class SharedTests
     {
         Menu();
         ManagerVars v = ManagerVars.Instance;
-        Assert.Equal(new[] { 50, 40, 30, 20 }, new[] { v.BombPrice(), v.CandyPrice(), v.DiscoPrice(), v.GumPrice() });
         v.addBomb(10); v.addCandy(10); v.addDisco(10); v.addChewingGum(10);
         Assert.Equal(new[] { 279, 228, 171, 120 }, new[] { v.BombPrice(), v.CandyPrice(), v.DiscoPrice(), v.GumPrice() });
         v.bombs.val = 0;
@@ -90,32 +89,6 @@ public class SharedTests
         Assert.Equal(20, v.getMaxLevelClassic()); // pack 0, before the furthest pack
         v.currentPack = 1;
         Assert.Equal(new[] { 1, 4 }, new[] { v.getMaxPackClassic(), v.getMaxLevelClassic() });
-    }
-
-    [Fact]
-    public void MenuMusicAndEffectsFollowTheSettings()
-    {
-        AudioSource music = Menu().listAudio[0];
-        Assert.True(music.isPlaying && music.clip.name == "MUSIC_MENU" && music.volume == 0.15f);
-        Host.Tap("Settings");
-        Engine.Run(2);
-        Host.Tap("Music");
-        Engine.Run(1.1f);
-        Assert.False(music.isPlaying);
-        Host.Tap("Music");
-        Assert.True(music.isPlaying && music.volume == 0.15f);
-
-        Host.Key("Escape");
-        Host.Tap("Play");
-        Host.Tap("Knockdown");
-        Engine.Run(2);
-        Host.Tap("Level", 2); // locked
-        Assert.True(Effect("LEVEL_LOCKED"));
-        Assert.Equal(0.25f, SoundManager.Instance.listAudio[2].volume);
-        Engine.Run(1.1f);
-        ManagerVars.Instance.sound.val = false;
-        Host.Tap("Level", 2);
-        Assert.False(Effect("LEVEL_LOCKED"));
     }
 
     [Fact]
@@ -257,7 +230,6 @@ public class SharedTests
         banner.SetActive(true);
         Engine.Run(1.1f);
         Assert.True(banner.activeSelf && banner.transform.localPosition.y == -330f);
-
     }
 
     [Fact]

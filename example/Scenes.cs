@@ -25,12 +25,12 @@ public static class Scenes
 
     // ---------------------------------------------------------------- helpers
 
-    public static GameObject Make(string name, GameObject parent, params Type[] components)
+    static GameObject Make(string name, GameObject parent, params Type[] components)
     {
         return Make(name, parent, Vector3.zero, components);
     }
 
-    public static GameObject Make(string name, GameObject parent, Vector3 pos, params Type[] components)
+    static GameObject Make(string name, GameObject parent, Vector3 pos, params Type[] components)
     {
         GameObject go = new GameObject(name);
         if (parent != null) go.transform.SetParent(parent.transform, false);
@@ -69,19 +69,18 @@ public static class Scenes
     // A menu panel that fades (UIPanel + TweenAlpha); a hidden one stays active at alpha 0, as ManagerMenu leaves them.
     static GameObject FadePanel(string name, GameObject parent, bool shown)
     {
-        GameObject go = Make(name, parent, typeof(UIPanel), typeof(TweenAlpha));
+        GameObject go = Make(name, parent, typeof(UIPanel));
         go.GetComponent<UIPanel>().alpha = shown ? 1 : 0;
-        go.GetComponent<TweenAlpha>().enabled = false;
+        Tween<TweenAlpha>(go);
         return go;
     }
 
     // A game panel that slides in (UIPanel + TweenPosition), hidden at first.
     static UIPanel SlidePanel(string name, GameObject parent)
     {
-        GameObject go = Make(name, parent, typeof(UIPanel), typeof(TweenPosition));
-        go.GetComponent<TweenPosition>().enabled = false;
-        go.SetActive(false);
-        return go.GetComponent<UIPanel>();
+        GameObject go = Make(name, parent, typeof(UIPanel));
+        Tween<TweenPosition>(go);
+        return Hidden(go).GetComponent<UIPanel>();
     }
 
     static T Tween<T>(GameObject go) where T : UITweener
@@ -178,8 +177,8 @@ public static class Scenes
         m.a_newsletter = "achievement_newsletter";
         m.a_facebook = "achievement_facebook";
 
-        m.logo = Make("Logo", ui, new Vector3(0, 250, 0), typeof(UITexture), typeof(TweenAlpha));
-        m.logo.GetComponent<TweenAlpha>().enabled = false;
+        m.logo = Make("Logo", ui, new Vector3(0, 250, 0), typeof(UITexture));
+        Tween<TweenAlpha>(m.logo);
         m.btnBack = Hidden(Button("Back", ui, () => ManagerMenu.Instance.back(), -560, 300));
         Tween<TweenAlpha>(m.btnBack);
         m.coinDisplay = FadePanel("CoinDisplay", ui, false);
@@ -313,7 +312,7 @@ public static class Scenes
         g.salle = Room("salle", "Desk", "bois");
         g.bibliotheque = Room("bibliotheque", "Bookshelf", "book");
         g.laboratoire = Room("laboratoire", "LabBench", "bois");
-        g.Square = SquarePrefab();
+        g.Square = Prefab(Block("Square", null, Vector3.zero));
 
         ManagerSquares sq = Make("ManagerSquares", null, typeof(ManagerSquares)).GetComponent<ManagerSquares>();
         sq.square = g.Square;
@@ -395,9 +394,8 @@ public static class Scenes
 
         g.dialogAsk4Rate = Ask4Rate(ui).GetComponent<UIPanel>();
 
-        GameObject shop = Hidden(Make("PanelShop", ui, typeof(UIPanel)));
-        shop.GetComponent<UIPanel>().alpha = 0;
-        Tween<TweenAlpha>(shop).from = 0;
+        GameObject shop = Hidden(FadePanel("PanelShop", ui, false));
+        shop.GetComponent<TweenAlpha>().from = 0;
         shop.GetComponent<TweenAlpha>().duration = 0.3f;
         g.panelShop = shop.GetComponent<UIPanel>();
         g.labelMoney[1] = Label("ShopMoney", shop, "", 560, 320);
@@ -432,11 +430,6 @@ public static class Scenes
     }
 
     // One block character: Square (box) and Triangle (mesh) shapes, turned by TweenRotation.
-    static GameObject SquarePrefab()
-    {
-        return Prefab(Block("Square", null, Vector3.zero));
-    }
-
     static GameObject Block(string name, GameObject parent, Vector3 pos)
     {
         GameObject go = Make(name, parent, pos, typeof(Rigidbody), typeof(SphereCollider), typeof(canScriptCS));
@@ -492,7 +485,7 @@ public static class Scenes
     {
         Persistent();
         mainMenu m = MainCamera(new Vector3(0, 1, -10), Vector3.zero, typeof(mainMenu)).GetComponent<mainMenu>();
-        m.moreUrl = "https://play.google.com/store/apps/developer?id=LanneNor";
+        m.moreUrl = "https://example.com/more-games";
         Vector3 size = new Vector3(3, 1, 1);
         Box("play", null, new Vector3(0, 3, 0), size);
         Box("credits", null, new Vector3(0, 1, 0), size);

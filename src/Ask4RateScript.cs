@@ -50,6 +50,10 @@ public class Ask4RateScript : MonoBehaviour {
 			}
 		}else{
 			PluginScript.Instance.showPub(1, 0, 0);
+			foreach(Collider col in ManagerGame.Instance.ask4rateDisabled) {
+				col.enabled = true;
+			}
+			ManagerGame.Instance.ClickPauseContinue();
 		}
 	}
 

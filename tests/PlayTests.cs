@@ -301,11 +301,20 @@ public class PlayTests
         Assert.Equal(0, V.money.val);
         Assert.Equal(0, V.finishedLevel.val);
         Assert.All(G.ask4rateDisabled, c => Assert.False(c.enabled));
+        Host.Tap("RateClose"); // closing goes on to the win, with the buttons back
+        Engine.Step();
+        Assert.True(G.panelGoodJob.gameObject.activeSelf);
+        Assert.Equal(10, V.money.val);
+        Assert.All(G.ask4rateDisabled, c => Assert.True(c.enabled));
+        Assert.True(Host.Tap("GoodJobNext"));
+        Assert.Equal(2, V.currentLevel);
+        Assert.True(Host.Tap("Pause"));
+        Assert.True(G.panelPause.gameObject.activeSelf);
 
         Open(1, fresh: false, before: () => { V.askInGame.val = 9; V.showAsk4Rate.val = false; });
         KnockAll();
         Assert.True(G.panelGoodJob.gameObject.activeSelf);
         Assert.Equal(9, V.askInGame.val);
-        Assert.Equal(1, V.finishedLevel.val);
+        Assert.Equal(2, V.finishedLevel.val);
     }
 }

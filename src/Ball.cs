@@ -84,6 +84,8 @@ public class Ball : MonoBehaviour
 
     void OnDisable()
     {
+        if (ShootPreview.instance.callback == OnPostRenderCalback)
+            ShootPreview.instance.callback = null;
     }
 
     // Use this for initialization
@@ -169,7 +171,7 @@ public class Ball : MonoBehaviour
             // Only hits on a body with a Rigidbody get pushed; static props just get the sound and
             // particles.
             if (collision.rigidbody != null)
-                collision.rigidbody.AddExplosionForce (30f, collision.gameObject.transform.localPosition, 1000);
+                collision.rigidbody.AddExplosionForce (30f, transform.position, 1000);
 		} else if (GetComponent<Ball> ().type.Equals (EnumBallType.TYPE_CHEWINGGUM) && !name.Contains("Sol")) {
 			// Gum sticks once: stopStick sets sticked after two seconds, so later hits no longer
 			// add a joint.
@@ -228,9 +230,9 @@ public class Ball : MonoBehaviour
             }
         }
 
-		// Landing on the floor starts the one-second removal for every kind but the bomb, which
-		// already destroyed itself.
-		if (name.Contains ("Sol") && !GetComponent<Ball> ().type.Equals (EnumBallType.TYPE_BOMB)) {
+		// Landing on the floor starts the one-second removal for every kind, the bomb included, as
+		// it does not blow up on the floor.
+		if (name.Contains ("Sol")) {
             StartCoroutine(killMe());
 			GetComponent<AudioSource> ().Play ();
 		} else if (collision.gameObject.tag.Equals ("book")) {
@@ -294,8 +296,6 @@ public class Ball : MonoBehaviour
         if (clickOnBuble == false)
             return;
 
-        launch_preparation = true;
-        
         // While the tutorial hand shows, only the ball kind taught in that level may be picked up.
         switch (ManagerVars.Instance.currentLevel) {
 			case 2:
@@ -331,6 +331,7 @@ public class Ball : MonoBehaviour
 			}
 		}
 
+        launch_preparation = true;
 		vStart = Camera.main.WorldToScreenPoint(ManagerGame.Instance.currentBall.transform.localPosition);
         
         // Time.deltaTime is a frame duration, not a clock time, so timeEnd - timeStart is near
@@ -587,7 +588,7 @@ public class Ball : MonoBehaviour
             {
                 PluginScript.Instance.submitAchievement(gum2square);
             }
-            else if (type == EnumBallType.TYPE_BOMB)
+            else if (type == EnumBallType.TYPE_NORMAL)
             {
                 PluginScript.Instance.submitAchievement(sniper);
             }

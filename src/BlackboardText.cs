@@ -38,13 +38,12 @@ public class BlackboardText : MonoBehaviour{
 		this.playedTicTac = false;
 		this.isWriting = true;
 		      
-		StartCoroutine(Fill());
+		StartCoroutine("Fill");
 		
 	}
 	public void pauseWrite()
 	{		
-		// Stops a coroutine by the name Recharge; Fill ends on its own once isWriting is false.
-		base.StopCoroutine("Recharge");
+		base.StopCoroutine("Fill");
 		this.isWriting = false;
 	}
 

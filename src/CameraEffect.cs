@@ -83,7 +83,8 @@ public class CameraEffect : MonoBehaviour
         ball = ManagerGame.Instance.currentBall.transform;
         squares = FindObjectsOfType<canScriptCS>();
         // Over about one second, time goes from 2 to 0.5 and the field of view from 60 to 30.
-        StartCoroutine(TimeRoutine(1, 2f, 0.5f));
+        __time = TimeRoutine(1, 2f, 0.5f);
+        StartCoroutine(__time);
         __zoom = ZoomRoutine(1, 60,30);
         StartCoroutine(__zoom);
 
@@ -97,7 +98,10 @@ public class CameraEffect : MonoBehaviour
         if(zooming_out || C.transform.localEulerAngles== start_rotation || C.fieldOfView==60 )return;
         zooming_out = true;
         ball = null;
-        StartCoroutine(TimeRoutine(3, 0.5f, 2));
+        if (__time != null)
+            StopCoroutine(__time);
+        __time = TimeRoutine(3, 0.5f, 2);
+        StartCoroutine(__time);
         __zoom = ZoomRoutine(3, 30, 60);
         __move = MoveRoutine(3, C.transform.localPosition, from);
         __rotate = RotateRoutine(3, C.transform.localEulerAngles, start_rotation);
@@ -188,6 +192,7 @@ public class CameraEffect : MonoBehaviour
         zooming_out = false;
     }
 
+    IEnumerator __time;
     IEnumerator __zoom;
     IEnumerator __move;
     IEnumerator __rotate;

@@ -488,14 +488,14 @@ public class ManagerGame : MonoBehaviour
 
         int p = ((_pack * 20) + _level);
 
-        // Files that end before this byte leave isBiblio at its value from the previous load,
-        // because the EndOfStreamException is swallowed.
+        // Files that end before this byte are classroom levels.
         try
         {
             this.isBiblio = reader.ReadBoolean();
         }
         catch (EndOfStreamException)
         {
+            this.isBiblio = false;
         }
 
         // The first six flat indices (0–5) always use the classroom unless the level comes from
@@ -1204,11 +1204,11 @@ public class ManagerGame : MonoBehaviour
     }
 
     /// <summary>
-    /// Losing focus opens the pause menu. ClickPause itself ignores this if already paused.
+    /// Going to the background opens the pause menu. ClickPause itself ignores this if already paused.
     /// </summary>
-    void OnApplicationPause(bool focusStatus)
+    void OnApplicationPause(bool pauseStatus)
     {
-        if (!focusStatus)
+        if (pauseStatus)
         {
             ClickPause();
         }

@@ -183,6 +183,7 @@ public class SoundManager : MonoBehaviour {
 			
 			fadePlay = false;
 			fadeStop = false;
+			fadePause = false;
 			listAudio[0].loop = true;
 		} else {
 			timeCur = 0;
@@ -247,6 +248,7 @@ public class SoundManager : MonoBehaviour {
 		}
 		
 		if (listAudio[0].clip != null) {
+			fadePause = false;
 			
 			if (fade == 0) {
 				// Resume without a fade always sets volume to 1, not the volume given to
@@ -296,9 +298,9 @@ public class SoundManager : MonoBehaviour {
 			if (timeCur > timeFade) {
 				fade = 0;
 			} else {
-				// Subtracts the elapsed share from the current volume each step, so volume drops
-				// faster than linearly and reaches 0 before timeFade.
-				fade = listAudio[0].volume - timeCur / timeFade;
+				// Subtracts this step's share from the current volume, so a full volume reaches 0 at
+				// timeFade.
+				fade = listAudio[0].volume - Time.fixedDeltaTime / timeFade;
 			}
 			
 			listAudio[0].volume = fade;

@@ -73,6 +73,9 @@ public class TimerKnockdown : MonoBehaviour
 	/// Unlike startWrite, this keeps the elapsed time and the tick state.
 	/// </summary>
 	public void resumeWrite() {
+		if(isWriting)
+			return;
+
 		isWriting = true;
 		
 		StartCoroutine(Fill());

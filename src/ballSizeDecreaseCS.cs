@@ -28,6 +28,6 @@ public class ballSizeDecreaseCS : MonoBehaviour {
 		}
 	}
 	
-	void  onCollisionEnter (){
+	void  OnCollisionEnter (){
 		isCollided = true;
 	}}

@@ -118,8 +118,10 @@ public class canScriptCS : MonoBehaviour
     {
         // Any giggle in progress is stopped, and the block is freed and given the ice material
         // before any other handling.
-        if (_giggleIE != null)
+        if (_giggleIE != null) {
             StopCoroutine(_giggleIE);
+            _giggleIE = null;
+        }
         rb.constraints = RigidbodyConstraints.None;
         
         if (Square.activeSelf) {

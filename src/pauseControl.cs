@@ -48,8 +48,8 @@ public class pauseControl : MonoBehaviour {
 				Time.timeScale = 1;
 				pauseUIObject.enabled = true;
 				canPaused = true;
-				// Only the pause menu is removed here, and a latePause still pending can still
-				// freeze time afterwards.
+				// A latePause still pending must not freeze time after the resume.
+				CancelInvoke("latePause");
 				Destroy(currentPausePrefab);
 		   }else if(hit.collider.name.Contains("restart")){
 				Time.timeScale = 1;

@@ -105,6 +105,11 @@ public class CansTests
         Assert.Null(GameObject.Find("PauseMenu(Clone)"));
 
         ClickOn("pause");
+        ClickOn("resume"); // before the menu's 0.6 s freeze
+        Engine.Run(1);
+        Assert.Equal(1f, Time.timeScale);
+
+        ClickOn("pause");
         Engine.Run(1);
         ClickOn("restart");
         Engine.Step();
@@ -170,5 +175,7 @@ public class CansTests
         float kept = ball.localScale.x;
         Engine.Step();
         Assert.Equal(kept, ball.localScale.x, 3);
+        Host.Hit("Ball", "explosiveCan");
+        Assert.True(ball.GetComponent<ballSizeDecreaseCS>().isCollided);
     }
 }

@@ -173,9 +173,11 @@ public class PlayEndTests
         Host.Tap("GameOverRetry");
         Host.Wait((G.timerKnockdown.GetTimer() - 3) / 2);
         Throw(); // the last ball lands before the time is out: the loss is the timer's only
-        Host.Wait(0.5f);
-        Host.Hit("BubbleBlast(Clone)", "Sol");
-        Host.Wait(6);
+        Host.Wait(0.2f);
+        Host.Hit("BubbleBlast(Clone)", "Sol"); // before the slow motion is full
+        Host.Wait(2);
+        Assert.Equal(2f, Time.timeScale);
+        Host.Wait(4);
         Assert.Equal(2, PluginScript.Calls.FindAll(c => c == "track GameOver/Time/0001-0001").Count);
         Assert.DoesNotContain("track GameOver/Balls/0001-0001", PluginScript.Calls);
         Assert.False(On(G.panelGameOver) && On(G.panelUnityAds));
@@ -230,6 +232,9 @@ public class PlayEndTests
         Assert.Equal(2f, Time.timeScale);
         Assert.InRange(left - G.timerKnockdown.GetTimer(), 1.8f, 2.2f);
 
+        Engine.ApplicationPause(true); // the app goes to the background
+        Engine.Step();
+        Assert.True(On(G.panelPause));
         Host.Away();
         Assert.Equal(0f, Time.timeScale);
         Host.Tap("PauseRetry");

@@ -136,6 +136,15 @@ public class PlayTests
             Assert.False(line.enabled);
             Host.Wait(1.2f);
         }
+        Ball held = G.currentBall.GetComponent<Ball>();
+        Vector3 at = Camera.main.WorldToScreenPoint(held.transform.position);
+        Ray ui = Camera.allCameras[1].ScreenPointToRay(at);
+        Transform bomb = Host.Find("Bomb", 1, true).transform;
+        Vector3 keep = bomb.position;
+        bomb.position = ui.origin + ui.direction * 10;
+        Host.Drag(at.x, at.y, at.x, at.y + 300); // on an item button over the ball
+        Assert.False(held.launched);
+        bomb.position = keep;
         Host.Drag(200, 600, 200, 700); // off the ball
         Host.Tap("Pause");
         Throw();
@@ -161,6 +170,15 @@ public class PlayTests
         Assert.True(G.particleBoom.activeSelf);
         Assert.True(Playing("INGAME_CHOC_BOMB"));
         Assert.True(GameObject.Find("Square 0").GetComponent<Rigidbody>().velocity.magnitude > 10);
+
+        Host.Wait(1.2f);
+        V.addBomb(1);
+        Host.Tap("Bomb");
+        ball = G.currentBall;
+        Throw();
+        Host.Hit("BubbleBlast(Clone)", "Sol"); // a bomb that misses lands like any ball
+        Host.Wait(0.6f);
+        Assert.True(ball == null && G.oldBall == null);
     }
 
     [Fact]

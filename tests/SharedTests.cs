@@ -106,7 +106,7 @@ public class SharedTests
         {
             s.stopMusic(1);
             Engine.Run(0.5f);
-            Assert.True(a.isPlaying && a.volume == 0);
+            Assert.True(a.isPlaying && a.volume > 0.4f && a.volume < 0.6f);
             Engine.Run(0.6f);
             Assert.False(a.isPlaying);
             s.playMusic(SoundType.MUSIC_INGAME);
@@ -120,6 +120,11 @@ public class SharedTests
         Assert.True(a.isPlaying && a.volume == 0);
         Engine.Run(1.1f);
         Assert.Equal(1f, a.volume);
+        s.pauseMusic(1);
+        Engine.Run(0.3f);
+        s.resumeMusic(); // before the fade-out ends
+        Engine.Run(1);
+        Assert.True(a.isPlaying && a.volume == 1);
 
         s.playFade2Music(SoundType.MUSIC_MENU, 1);
         Engine.Run(0.5f);

@@ -1,4 +1,4 @@
-// Stand-in for Unity's Component, Behaviour and MonoBehaviour (UnityEngine): scripts, coroutines, Invoke.
+// Stand-in for Unity's Component, Behaviour and MonoBehaviour (UnityEngine): scripts, coroutines, Invoke, CancelInvoke.
 using System.Collections;
 
 namespace UnityEngine
@@ -53,5 +53,6 @@ namespace UnityEngine
         public void StopCoroutine(Coroutine routine) { Engine.StopCoroutines(this, c => c == routine); }
 
         public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time); }
+        public void CancelInvoke(string methodName) { Engine.CancelInvoke(this, methodName); }
     }
 }

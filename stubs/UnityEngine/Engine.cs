@@ -415,6 +415,8 @@ namespace UnityEngine
             else invokes.Add(new InvokeEntry { owner = mb, method = method, due = Time.timeD + time });
         }
 
+        internal static void CancelInvoke(MonoBehaviour mb, string method) { invokes.RemoveAll(i => i.owner == mb && i.method == method); }
+
         static void RunInvokes()
         {
             foreach (InvokeEntry i in invokes.ToArray())

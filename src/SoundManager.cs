@@ -184,6 +184,8 @@ public class SoundManager : MonoBehaviour {
 			fadePlay = false;
 			fadeStop = false;
 			fadePause = false;
+			fade2Music = false;
+			listAudio[1].Stop();
 			listAudio[0].loop = true;
 		} else {
 			timeCur = 0;

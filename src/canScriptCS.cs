@@ -376,7 +376,6 @@ public class canScriptCS : MonoBehaviour
     private IEnumerator Giggle()
     {
         float t = 0;
-        float _p = GiggleCurve.Evaluate(0);
         
         // Wood is used during the giggle and the collider goes back to ice when it ends.
         if (Square.activeSelf) {
@@ -397,7 +396,6 @@ public class canScriptCS : MonoBehaviour
             // starting y.
             ro.y = base_y + _e * 10f;
             transform.localEulerAngles = ro;
-            _p = _e;
             yield return new WaitForEndOfFrame();
         }
         yield return new WaitForSeconds(0.5f);
@@ -428,16 +426,16 @@ public class canScriptCS : MonoBehaviour
         {
             for (float z = -1; z < 1; z += 0.2f)
             {
-                Vector3 truc = transform.localPosition;
-                truc.x += x;
-                truc.z += z;
-                hits = Physics.RaycastAll(truc, Vector3.up * 5);
-                foreach (RaycastHit ray in hits) {
-                    canScriptCS od = ray.collider.GetComponent<canScriptCS>();
-                    canScriptCS od2 = ray.collider.GetComponentInParent<canScriptCS>();
+                Vector3 origin = transform.localPosition;
+                origin.x += x;
+                origin.z += z;
+                hits = Physics.RaycastAll(origin, Vector3.up * 5);
+                foreach (RaycastHit hit in hits) {
+                    canScriptCS can = hit.collider.GetComponent<canScriptCS>();
+                    canScriptCS parentCan = hit.collider.GetComponentInParent<canScriptCS>();
                     // The block itself and its own shape children do not count.
-                    bool have_can_script = (od != null && od.gameObject != gameObject && od.gameObject != Square && od.gameObject != Triangle);
-                    bool have_parent_can_script = (od2 != null && od2.gameObject != gameObject && od2.gameObject != Square && od2.gameObject != Triangle);
+                    bool have_can_script = (can != null && can.gameObject != gameObject && can.gameObject != Square && can.gameObject != Triangle);
+                    bool have_parent_can_script = (parentCan != null && parentCan.gameObject != gameObject && parentCan.gameObject != Square && parentCan.gameObject != Triangle);
                     if ((have_can_script || have_parent_can_script))
                     {
                         result = true;
@@ -450,15 +448,15 @@ public class canScriptCS : MonoBehaviour
         {
             for (float z = -1; z < 1; z += 0.2f)
             {
-                Vector3 truc = transform.localPosition;
-                truc.x += x;
-                truc.z += z;
-                hits = Physics.RaycastAll(truc, Vector3.down * 5);
-                foreach (RaycastHit ray in hits) {
-                    canScriptCS od = ray.collider.GetComponent<canScriptCS>();
-                    canScriptCS od2 = ray.collider.GetComponentInParent<canScriptCS>();
-                    bool have_can_script = (od != null && od.gameObject != gameObject && od.gameObject != Square && od.gameObject != Triangle);
-                    bool have_parent_can_script = (od2 != null && od2.gameObject != gameObject && od2.gameObject != Square && od2.gameObject != Triangle);
+                Vector3 origin = transform.localPosition;
+                origin.x += x;
+                origin.z += z;
+                hits = Physics.RaycastAll(origin, Vector3.down * 5);
+                foreach (RaycastHit hit in hits) {
+                    canScriptCS can = hit.collider.GetComponent<canScriptCS>();
+                    canScriptCS parentCan = hit.collider.GetComponentInParent<canScriptCS>();
+                    bool have_can_script = (can != null && can.gameObject != gameObject && can.gameObject != Square && can.gameObject != Triangle);
+                    bool have_parent_can_script = (parentCan != null && parentCan.gameObject != gameObject && parentCan.gameObject != Square && parentCan.gameObject != Triangle);
                     if ((have_can_script || have_parent_can_script))
                     {
                         result = true;

@@ -26,9 +26,9 @@ public class levelSelection : MonoBehaviour {
 		
 	}
 	
-	void control(Vector3 test)
+	void control(Vector3 screenPosition)
     {
-       Ray ray = Camera.main.ScreenPointToRay(test);
+       Ray ray = Camera.main.ScreenPointToRay(screenPosition);
        if (Physics.Raycast(ray, out hit, 500f))
        {
    	       // onlyOnce stops a second tap from loading a level while the first load is still in

@@ -48,9 +48,9 @@ public class mainMenu : MonoBehaviour {
 	}
 	}
 	
-	void control(Vector3 test)
+	void control(Vector3 screenPosition)
     {
-       Ray ray = Camera.main.ScreenPointToRay(test);
+       Ray ray = Camera.main.ScreenPointToRay(screenPosition);
        if (Physics.Raycast(ray, out hit, 1000f))
        {
    	       // Names are matched by substring, so "backCredits" also contains "credits" and the

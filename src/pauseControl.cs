@@ -28,9 +28,9 @@ public class pauseControl : MonoBehaviour {
         Time.timeScale = 0;
 	    }
 	
-	void control(Vector3 test)
+	void control(Vector3 screenPosition)
     {
-       Ray ray = Camera.main.ScreenPointToRay(test);
+       Ray ray = Camera.main.ScreenPointToRay(screenPosition);
        if (Physics.Raycast(ray, out hit, 1000f))
        {
    	       if( hit.collider.name.Contains("pause") && canPaused == true){

@@ -10,10 +10,10 @@ public class titleScreen : MonoBehaviour {
 	
 		// Loads the scene at levelId by build index after loadtime seconds unless a tap comes
 		// first.
-		Invoke("a1", loadtime);
+		Invoke("loadLevel", loadtime);
 	}
 	
-	void a1(){
+	void loadLevel(){
 		SceneManager.LoadScene(levelId);
 	}
 	

@@ -284,7 +284,7 @@ public class Ball : MonoBehaviour
 
         RaycastHit[] hits;
 
-        hits = Physics.RaycastAll(Camera.main.ScreenPointToRay((gesture as FingerEvent).Position));
+        hits = Physics.RaycastAll(Camera.main.ScreenPointToRay(gesture.Position));
 
         bool clickOnBuble = false;
 
@@ -384,8 +384,7 @@ public class Ball : MonoBehaviour
         #region forces
         float dx = Input.mousePosition.x - vStart.x;
         float dy = Input.mousePosition.y - vStart.y;
-        float currentDistance= dx * dx + dy * dy;
-        float distance = Mathf.Sqrt(currentDistance);
+        float distance = Mathf.Sqrt(dx * dx + dy * dy);
         
         float timeE = 0;
         if (distance > 1)
@@ -507,8 +506,7 @@ public class Ball : MonoBehaviour
         #region forces
         float dx = vEnd.x - vStart.x;
         float dy = vEnd.y - vStart.y;
-        float currentDistance= dx * dx + dy * dy;
-        float distance = Mathf.Sqrt(currentDistance);
+        float distance = Mathf.Sqrt(dx * dx + dy * dy);
        
         float timeE = timeEnd - timeStart;
         if (distance > 1)

@@ -16,15 +16,15 @@ public class ManagerGame : MonoBehaviour
     /// </summary>
     public int killCanCount
     {
-        get { return kcc; }
+        get { return _killCanCount; }
         set
         {
             // totalCanCount must be set before assigning here, or the clamp uses a stale total.
-            kcc = Mathf.Min(totalCanCount, value);
-            squareCount.text = (totalCanCount - kcc).ToString();
+            _killCanCount = Mathf.Min(totalCanCount, value);
+            squareCount.text = (totalCanCount - _killCanCount).ToString();
         }
     }
-    int kcc;
+    int _killCanCount;
 
     public UIPanel panelGoodJob;
     public UIPanel panelPause;
@@ -225,18 +225,14 @@ public class ManagerGame : MonoBehaviour
 	}
 
     /// <summary>
-    /// Returns a uniformly random value of any enum type; the type parameter shadows the
-    /// EnumBoxType enum's name.
+    /// Returns a uniformly random value of any enum type.
     /// </summary>
-    private static EnumBoxType GetRandomBoxType<EnumBoxType>()
+    private static T GetRandomValue<T>()
 
     {
-        Array values = Enum.GetValues(typeof(EnumBoxType));
-        EnumBoxType randomBoxType =
+        Array values = Enum.GetValues(typeof(T));
 
-            (EnumBoxType)values.GetValue(UnityEngine.Random.Range(0, values.Length));
-
-        return randomBoxType;
+        return (T)values.GetValue(UnityEngine.Random.Range(0, values.Length));
     }
 
     void startGame()
@@ -457,11 +453,11 @@ public class ManagerGame : MonoBehaviour
             Destroy(currentCanGroup.transform.GetChild(i).gameObject);
         }
 
-        int j = ((_pack * 20) + _level);
+        int levelIndex = ((_pack * ManagerVars.Instance.LEVEL_PER_PACK) + _level);
 
         // Level files are looked up by a flat index of pack * 20 + level, so pack 1 level 3 loads
         // "Levels/new_levels/23". The asset must exist; a null TextAsset throws on .bytes.
-        TextAsset bindata = Resources.Load("Levels/new_levels/" + j) as TextAsset;
+        TextAsset bindata = Resources.Load("Levels/new_levels/" + levelIndex) as TextAsset;
         Stream stream = new MemoryStream(bindata.bytes);
         BinaryReader reader = new BinaryReader(stream);
         reader.BaseStream.Seek(0, SeekOrigin.Begin);
@@ -486,8 +482,6 @@ public class ManagerGame : MonoBehaviour
         Vector3 enviro_pos = new Vector3(reader.ReadSingle(), reader.ReadSingle(), reader.ReadSingle());
         Vector3 enviro_rot = new Vector3(reader.ReadSingle(), reader.ReadSingle(), reader.ReadSingle());
 
-        int p = ((_pack * 20) + _level);
-
         // Files that end before this byte are classroom levels.
         try
         {
@@ -500,13 +494,13 @@ public class ManagerGame : MonoBehaviour
 
         // The first six flat indices (0–5) always use the classroom unless the level comes from
         // the generator, even when the file sets the flag.
-        if (!(this.isBiblio) || (p < 6 && !ManagerVars.Instance.FromGenerator))
+        if (!(this.isBiblio) || (levelIndex < 6 && !ManagerVars.Instance.FromGenerator))
         {
-            currentEnviro = (GameObject)Instantiate(salle);
+            currentEnviro = Instantiate(salle);
         }
         else
         {
-            currentEnviro = (GameObject)Instantiate(bibliotheque);
+            currentEnviro = Instantiate(bibliotheque);
         }
 
         
@@ -546,7 +540,7 @@ public class ManagerGame : MonoBehaviour
             {
                 case "Laboratoire":
                     DestroyImmediate(currentEnviro);
-                    currentEnviro = (GameObject)Instantiate(laboratoire);
+                    currentEnviro = Instantiate(laboratoire);
                     break;
             }
         }
@@ -563,7 +557,7 @@ public class ManagerGame : MonoBehaviour
 
         for (int i = 0; i < numCubes; i++)
         {
-            GameObject newSqr = (GameObject)Instantiate(Square);
+            GameObject newSqr = Instantiate(Square);
             newSqr.name = "Square " + i;
             newSqr.transform.parent = currentCanGroup.transform;
             newSqr.GetComponent<canScriptCS>().Init();
@@ -575,7 +569,7 @@ public class ManagerGame : MonoBehaviour
             // forces body index 2, so the main array needs at least three entries.
             if (bypass || types[i] == EnumBoxType.SQUARE)
             {
-                GameObject misc = Instantiate(ManagerSquares.Instance.misc[UnityEngine.Random.Range(0, ManagerSquares.Instance.misc.Length)]) as GameObject;
+                GameObject misc = Instantiate(ManagerSquares.Instance.misc[UnityEngine.Random.Range(0, ManagerSquares.Instance.misc.Length)]);
                 misc.transform.parent = newSqr.transform.GetChild(0).transform;
                 misc.transform.localPosition = Vector3.zero;
                 misc.transform.localScale = new Vector3(1,1,1);
@@ -585,11 +579,11 @@ public class ManagerGame : MonoBehaviour
                 GameObject main = null;
                 if (misc.name.Contains("hair"))
                 {
-                    main = Instantiate(ManagerSquares.Instance.main[2]) as GameObject;
+                    main = Instantiate(ManagerSquares.Instance.main[2]);
                 }
                 else
                 {
-                    main = Instantiate(ManagerSquares.Instance.main[UnityEngine.Random.Range(0, ManagerSquares.Instance.main.Length)]) as GameObject;
+                    main = Instantiate(ManagerSquares.Instance.main[UnityEngine.Random.Range(0, ManagerSquares.Instance.main.Length)]);
                 }
                 main.transform.parent = newSqr.transform.GetChild(0).transform;
                 main.transform.localPosition = Vector3.zero;
@@ -601,7 +595,7 @@ public class ManagerGame : MonoBehaviour
             {
                 // TRIANGLE blocks are decorated under child 1 instead, with a fixed offset that
                 // lines the triangle up with that child.
-                GameObject tri = Instantiate(ManagerSquares.Instance.triangle[UnityEngine.Random.Range(0, ManagerSquares.Instance.triangle.Length)]) as GameObject;
+                GameObject tri = Instantiate(ManagerSquares.Instance.triangle[UnityEngine.Random.Range(0, ManagerSquares.Instance.triangle.Length)]);
                 tri.transform.parent = newSqr.transform.GetChild(1).transform;
                 tri.transform.localPosition = new Vector3(0.48f, -0.155f, 0);
                 tri.transform.localScale = Vector3.one;
@@ -966,7 +960,6 @@ public class ManagerGame : MonoBehaviour
     IEnumerator animAddMoney(int currentMoney, int targetMoney, UILabel label, float delay)
     {
         float _d = 0;
-        float _previous = currentMoney;
         float _current = currentMoney;
 
         yield return new WaitForSeconds(delay);
@@ -974,7 +967,6 @@ public class ManagerGame : MonoBehaviour
         while (_d < 1.0f)
         {
             _d += Time.deltaTime / 1.0f;
-            _previous = _current;
             _current = Mathf.FloorToInt(Mathf.Lerp(currentMoney, targetMoney, _d));
             label.text = _current.ToString();
 
@@ -1014,9 +1006,9 @@ public class ManagerGame : MonoBehaviour
 
         if (killCanCount != totalCanCount && totalCanCount > 0 && !panelGoodJob.gameObject.activeSelf && !timerKnockdown.over)
         {
-            int pack1 = ManagerVars.Instance.currentPack + 1;
-            int level1 = ManagerVars.Instance.currentLevel + 1;
-            PluginScript.Instance.track("GameOver/Balls/" + pack1.ToString("0000") + "-" + level1.ToString("0000"));
+            int pack = ManagerVars.Instance.currentPack + 1;
+            int level = ManagerVars.Instance.currentLevel + 1;
+            PluginScript.Instance.track("GameOver/Balls/" + pack.ToString("0000") + "-" + level.ToString("0000"));
 
             LostOrAds();
         }
@@ -1109,7 +1101,7 @@ public class ManagerGame : MonoBehaviour
 
         // The old ball is kept in oldBall so game over can hide it. The new ball spawns at the
         // template ball's pose and is then turned upright.
-        Instance.currentBall = Instantiate(touchControl.Instance.ball2, touchControl.Instance.ball.transform.position, touchControl.Instance.ball.transform.rotation) as GameObject;
+        Instance.currentBall = Instantiate(touchControl.Instance.ball2, touchControl.Instance.ball.transform.position, touchControl.Instance.ball.transform.rotation);
         Instance.currentBall.transform.localRotation = Quaternion.Euler(new Vector3(270, 0, 0));
     }
 

@@ -374,9 +374,9 @@ public class ManagerMenu : MonoBehaviour
     /// </summary>
     private void createLevels()
     {
-        for (int i = 0; i < 20; i++)
+        for (int i = 0; i < ManagerVars.Instance.LEVEL_PER_PACK; i++)
         {
-            GameObject _go = Instantiate(prefabLevel) as GameObject;
+            GameObject _go = Instantiate(prefabLevel);
             _go.transform.parent = gridLevels.transform;
             _go.transform.localScale = new Vector3(1, 1, 1);
         }
@@ -472,14 +472,14 @@ public class ManagerMenu : MonoBehaviour
         // A pack beyond the furthest reached shows all 20 levels locked.
         if (ManagerVars.Instance.currentPack > (ManagerVars.Instance.gameMode == EnumGameMode.CLASSIC ? ManagerVars.Instance.getMaxPackClassic() : ManagerVars.Instance.getMaxPackKnockdown()))
         {
-            for (int i = 0; i < 20; i++)
+            for (int i = 0; i < ManagerVars.Instance.LEVEL_PER_PACK; i++)
             {
                 gridLevels.transform.GetChild(i).GetComponent<Level>().setLevel(i, false, false);
             }
         }
         else
         {
-            for (int i = 0; i < 20; i++)
+            for (int i = 0; i < ManagerVars.Instance.LEVEL_PER_PACK; i++)
             {
                 if (ManagerVars.Instance.gameMode == EnumGameMode.CLASSIC)
                 {
@@ -539,7 +539,6 @@ public class ManagerMenu : MonoBehaviour
     IEnumerator animAddMoney(int currentMoney, int targetMoney, UILabel label, float delay)
     {
         float _d = 0;
-        float _previous = currentMoney;
         float _current = currentMoney;
 
         yield return new WaitForSeconds(delay);
@@ -549,7 +548,6 @@ public class ManagerMenu : MonoBehaviour
         while (_d < 1)
         {
             _d += Time.deltaTime / 1.0f;
-            _previous = _current;
             _current = Mathf.FloorToInt(Mathf.Lerp(currentMoney, targetMoney, _d));
             label.text = _current.ToString();
             yield return new WaitForEndOfFrame();

@@ -206,11 +206,11 @@ public class ManagerVars : MonoBehaviour
 
     public int getMaxLevelClassic()
     {
-        // Packs before the furthest one are fully open, so 20 is returned and every index 0 to 19
-        // passes the unlock test.
+        // Packs before the furthest one are fully open, so LEVEL_PER_PACK is returned and every
+        // level index passes the unlock test.
         if (currentPack < getMaxPackClassic())
         {
-            return 20;
+            return LEVEL_PER_PACK;
         }
         return progress_classic.val % 1000;
     }
@@ -231,7 +231,7 @@ public class ManagerVars : MonoBehaviour
 
         if (currentPack < getMaxPackKnockdown())
         {
-            return 20;
+            return LEVEL_PER_PACK;
         }
         return progress_knockdown.val % 1000;
     }

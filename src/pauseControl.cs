@@ -34,7 +34,7 @@ public class pauseControl : MonoBehaviour {
        if (Physics.Raycast(ray, out hit, 1000f))
        {
    	       if( hit.collider.name.Contains("pause") && canPaused == true){
-   	       	currentPausePrefab = Instantiate(pausePrefab) as GameObject;
+   	       	currentPausePrefab = Instantiate(pausePrefab);
    	       	canPaused = false;
    	       	pauseUIObject.enabled = false;
    	       	Invoke("latePause",  0.6f);

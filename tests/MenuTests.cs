@@ -1,4 +1,4 @@
-// The menu jobs M1-M8 (issue 6) from SceneMenu as a player drives them, then their rules and error paths.
+// The menu jobs from SceneMenu as a player drives them, then their rules and error paths.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Advertisements;

@@ -1,4 +1,4 @@
-// Issue 7: a level's start, throwing, the special balls, knockdown and winning, the rate dialog.
+// A level's start, throwing, the special balls, knockdown and winning, the rate dialog.
 using System.Linq;
 using UnityEngine;
 using Xunit;

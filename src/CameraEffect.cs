@@ -136,55 +136,55 @@ public class CameraEffect : MonoBehaviour
 
     }
 
-    IEnumerator TimeRoutine(float _s, float _f, float _t)
+    IEnumerator TimeRoutine(float _speed, float _from, float _to)
     {
         float _factor = 0;
         while(_factor<1)
         {
             // While paused this only waits an extra frame; progress still advances after it.
             if(ManagerGame.Instance.isPaused) yield return new WaitForEndOfFrame();
-            _factor += Time.deltaTime * _s;
-            Time.timeScale = Mathf.Lerp(_f, _t, TimeScaleCurve.Evaluate(_factor));
+            _factor += Time.deltaTime * _speed;
+            Time.timeScale = Mathf.Lerp(_from, _to, TimeScaleCurve.Evaluate(_factor));
             yield return new WaitForEndOfFrame();
         }
         // Forces the exact end value, since the curve sample may stop short of it.
-        Time.timeScale = _t;
+        Time.timeScale = _to;
     }
     
-    IEnumerator ZoomRoutine(float _s, float _f, float _t)
+    IEnumerator ZoomRoutine(float _speed, float _from, float _to)
     {
         float _factor = 0;
         while (_factor < 1)
         {
             if (ManagerGame.Instance.isPaused) yield return new WaitForEndOfFrame();
-            _factor += Time.deltaTime * _s;
-            C.fieldOfView = Mathf.Lerp(_f, _t, TimeScaleCurve.Evaluate(_factor));
+            _factor += Time.deltaTime * _speed;
+            C.fieldOfView = Mathf.Lerp(_from, _to, TimeScaleCurve.Evaluate(_factor));
             yield return new WaitForEndOfFrame();
         }
         __zoom = null;
     }
 
-    IEnumerator MoveRoutine(float _s, Vector3 _f, Vector3 _t)
+    IEnumerator MoveRoutine(float _speed, Vector3 _from, Vector3 _to)
     {
         float _factor = 0;
         while (_factor < 1)
         {
             if (ManagerGame.Instance.isPaused) yield return new WaitForEndOfFrame();
-            _factor += Time.deltaTime * _s;
-            C.transform.localPosition = Vector3.Lerp(_f, _t, _factor);
+            _factor += Time.deltaTime * _speed;
+            C.transform.localPosition = Vector3.Lerp(_from, _to, _factor);
             yield return new WaitForEndOfFrame();
         }
         __move = null;
     }
 
-    IEnumerator RotateRoutine(float _s, Vector3 _f, Vector3 _t)
+    IEnumerator RotateRoutine(float _speed, Vector3 _from, Vector3 _to)
     {
         float _factor = 0;
         while (_factor < 1)
         {
             if (ManagerGame.Instance.isPaused) yield return new WaitForEndOfFrame();
-            _factor += Time.deltaTime * _s;
-            C.transform.localEulerAngles = Vector3.Lerp(_f, _t, _factor);
+            _factor += Time.deltaTime * _speed;
+            C.transform.localEulerAngles = Vector3.Lerp(_from, _to, _factor);
             yield return new WaitForEndOfFrame();
         }
         __rotate =null;

@@ -45,7 +45,7 @@ public class canScriptCS : MonoBehaviour
     }
 
     private Vector3 previous_pos;
-    private bool _m = false;
+    private bool _moving = false;
     /// <summary>
     /// To know if the can is moving (velocity not at zero)
     /// </summary>
@@ -58,21 +58,21 @@ public class canScriptCS : MonoBehaviour
             // Reading this property goes through the setter, so the stop and start checks run each
             // time it is read.
             moving = rb.velocity != Vector3.zero;
-            return _m;
+            return _moving;
         }
         set { 
-            bool previous = _m;
-            _m = value;
+            bool previous = _moving;
+            _moving = value;
             // Distance from where movement last started, taken in local space.
             float distance_within_squares = Mathf.Abs(Vector3.Distance(previous_pos, transform.localPosition));
             // An x angle between 88 and 92 degrees counts as facing the class.
             bool looking_in_front_of_class = transform.eulerAngles.x > 88f && transform.eulerAngles.x < 92f;
             // HEYHEY plays only on a moving to still change after moving more than 5 units while
             // facing the class.
-            if (previous && !_m && distance_within_squares > 5f && looking_in_front_of_class) {
+            if (previous && !_moving && distance_within_squares > 5f && looking_in_front_of_class) {
                 SoundManager.Instance.playSound(SoundType.HEYHEY);
             }
-            else if (!previous && _m) {
+            else if (!previous && _moving) {
                 // Start position is recorded on a still to moving change so the stop check can
                 // measure how far the block went.
                 previous_pos = transform.localPosition;
@@ -80,14 +80,14 @@ public class canScriptCS : MonoBehaviour
         }
     }
 
-    private bool _cg = false;
+    private bool _canGiggle = false;
     private bool canGiggle {
         get {
             // A block never giggles while it is moving, even if the flag is set.
-            return _cg && !moving;
+            return _canGiggle && !moving;
         }
         set {
-            _cg = value;
+            _canGiggle = value;
         }
     }
 

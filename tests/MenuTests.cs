@@ -23,7 +23,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void M1_MenuStartsOnHome()
+    public void MenuStartsOnHome()
     {
         ManagerMenu m = Open("money=120");
         Assert.Contains("panels: PanelHome\n", Host.Look());
@@ -43,7 +43,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void M1_SavedStateAndTheTenthVisitsRatingPrompt()
+    public void SavedStateAndTheTenthVisitsRatingPrompt()
     {
         ManagerMenu m = Open("askHome=9", "firstLoginPref=0");
         Assert.True(m.dialogAsk4Rate.activeSelf);
@@ -60,7 +60,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void M2_NavigationThroughThePanels()
+    public void NavigationThroughThePanels()
     {
         Open();
         Host.Tap("Play");
@@ -84,7 +84,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void M2_BackClosesDialogsFirst()
+    public void BackClosesDialogsFirst()
     {
         ManagerMenu m = Open("askHome=9");
         Host.Key("Escape");
@@ -115,7 +115,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void M3_LevelsOpenAtProgressAndLoadOnTap()
+    public void LevelsOpenAtProgressAndLoadOnTap()
     {
         ManagerMenu m = Open("progress_knockdown=2");
         Host.Tap("Play");
@@ -136,7 +136,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void M3_EarlierPacksOpenLaterPacksLocked()
+    public void EarlierPacksOpenLaterPacksLocked()
     {
         ManagerMenu m = Open("progress_classic=1005");
         ManagerVars.Instance.PACKS_COUNT = 3;
@@ -159,7 +159,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void M4_BuyTakesThePrice()
+    public void BuyTakesThePrice()
     {
         ManagerMenu m = Open("money=100");
         Host.Tap("Shop");
@@ -174,7 +174,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void M4_RefusedWithoutCoinsPricesRiseAndInApp()
+    public void RefusedWithoutCoinsPricesRiseAndInApp()
     {
         ManagerMenu m = Open("money=45", "bombs=10", "infinite_bomb=1", "infinite_gum=1");
         Assert.Equal("∞", m.labelShopBomb.text);
@@ -201,7 +201,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void M5_OnlyAFinishedVideoGivesAnItem()
+    public void OnlyAFinishedVideoGivesAnItem()
     {
         ManagerMenu m = Open();
         Host.Tap("Shop");
@@ -219,7 +219,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void M6_SettingsToggleSoundAndMusic()
+    public void SettingsToggleSoundAndMusic()
     {
         ManagerMenu m = Open("money=50");
         AudioSource music = SoundManager.Instance.listAudio[0];
@@ -244,7 +244,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void M7_PlayGamesDialogSignedOut()
+    public void PlayGamesDialogSignedOut()
     {
         ManagerMenu m = Open("firstLoginPref=0");
         Host.Tap("PlayGames");
@@ -266,7 +266,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void M8_RateDialog()
+    public void RateDialog()
     {
         ManagerMenu m = Open("askHome=9");
         Assert.StartsWith("Do you enjoy Classroom Knockdown? Please", m.dialogAsk4Rate.GetComponent<Ask4RateScript>().AskText.text);
